@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// One run of the player in its own save folder, with everything printed captured in Log.
+/// </summary>
+public sealed class Session : IDisposable {
+    public readonly string Folder = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+    public readonly StringWriter Log = new StringWriter();
+    public Host Host;
+    readonly TextWriter console = Console.Out;
+
+    public Session(GameState save = null, int width = 1080, int height = 1920, bool online = true) {
+        Directory.CreateDirectory(Folder);
+        Console.SetOut(Log);
+        if (save != null) WriteSave(save);
+        Start(width, height, online);
+    }
+
+    /// <summary>
+    /// A save opened today, so no daily reward panel shows at start.
+    /// </summary>
+    public static GameState OpenedToday() {
+        GameState save = new GameState();
+        save.lastOpenedDate = DateTime.Now.Date;
+        return save;
+    }
+
+    public void WriteSave(GameState save) {
+        EngineHost.PersistentDataPath = Folder;
+        SaveLoad.savedGame = save;
+        SaveLoad.Save();
+    }
+
+    public void Start(int width = 1080, int height = 1920, bool online = true) {
+        Host = new Host(Folder, width, height, online, Log);
+    }
+
+    public Game Game => Host.Game;
+    public Scene Scene => Host.scene;
+    public string State => Host.State();
+
+    /// <summary>
+    /// Runs frames until the condition holds, for at most the given seconds of frames.
+    /// </summary>
+    public bool WaitFor(Func<bool> condition, float seconds = 10f) {
+        for (int frame = 0; frame < seconds * 60; frame++) {
+            if (condition()) return true;
+            EngineHost.Frame();
+        }
+        return condition();
+    }
+
+    public bool MenuShown => Host.IsShown(Game.mainMenu);
+
+    public void Dispose() {
+        Console.SetOut(console);
+        EngineHost.Reset();
+        SaveLoad.ResetSave();
+        if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+    }
+}
