@@ -465,9 +465,9 @@ public class Scene {
         carrot.y_bottom = Obj("y_bottom", go.transform, 0, -1f).transform;
         carrot.y_finish = Obj("y_finish", go.transform, 0, -1.8f).transform;
         carrot.y_effects = Obj("y_effects", go.transform, 0, -0.2f).transform;
-        carrot.carrotIm = Obj("CarrotImage", carrot.carrotMaskTransform);
-        carrot.radishIm = Obj("RadishImage", carrot.carrotMaskTransform);
-        carrot.cheeseIm = Obj("CheeseImage", carrot.carrotMaskTransform);
+        carrot.carrotIm = Obj("CarrotImage", go.transform);
+        carrot.radishIm = Obj("RadishImage", go.transform);
+        carrot.cheeseIm = Obj("CheeseImage", go.transform);
         Sprite(carrot.carrotIm, "carrot");
         Sprite(carrot.radishIm, "radish");
         Sprite(carrot.cheeseIm, "cheese");

@@ -54,6 +54,30 @@ public sealed class Session : IDisposable {
 
     public bool MenuShown => Host.IsShown(Game.mainMenu);
 
+    /// <summary>
+    /// From the main menu, presses play and waits until the first roll has landed.
+    /// </summary>
+    public void StartRun() {
+        if (!WaitFor(() => MenuShown, 6)) throw new InvalidOperationException("the main menu did not open");
+        // Online, the failed promotion and the delayed call each open the menu; let both finish.
+        Host.Wait(1.5f);
+        Host.Press("PlayButton");
+        Host.Wait(2f);
+    }
+
+    /// <summary>
+    /// Sets the kind of the round in place through Roll.Type, starting the fish arrow as
+    /// Game.ChooseAndPlaceChallenge does.
+    /// </summary>
+    public void SetRound(int type) {
+        Game.roll.Type = type;
+        if (type == 7) {
+            Game.roll.fish.fishUI.transform.position = Game.roll.transform.position + Vector3.right * 0.9f;
+            Game.roll.fish.fishUI.Play();
+        }
+        EngineHost.Frame();
+    }
+
     public void Dispose() {
         Console.SetOut(console);
         EngineHost.Reset();

@@ -1,0 +1,327 @@
+using System;
+using System.Linq;
+using EasyMobile;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests {
+
+    static Session Run(GameState save = null) {
+        Session s = new Session(save ?? Session.OpenedToday());
+        s.StartRun();
+        return s;
+    }
+
+    static bool Lost(Session s) {
+        return Host.IsShown(s.Game.continuePanel) || Host.IsShown(s.Game.loseScreen) || s.Game.red.gameObject.activeSelf;
+    }
+
+    [Fact]
+    public void PlayStartsWithARollOfLengthOne() {
+        using (Session s = Run()) {
+            Assert.Equal(1, s.Game.roll.Type);
+            Assert.Equal(1, s.Game.roll.Length);
+            Assert.False(s.MenuShown);
+            Assert.Empty(EngineHost.Errors);
+        }
+    }
+
+    [Fact]
+    public void CuttingEveryPieceWinsAndTheNextRollDrops() {
+        using (Session s = Run()) {
+            s.SetRound(3);
+            Roll first = s.Game.roll;
+            for (int i = 0; i < 3; i++) s.Host.Tap();
+            Assert.Equal(0, first.Length);
+            Assert.Equal(0, s.Game.currentScore);
+            s.Host.Wait(0.25f);
+            Assert.Equal(1, s.Game.currentScore);
+            s.Host.Wait(1f);
+            Assert.NotSame(first, s.Game.roll);
+            Assert.True(s.Game.roll.transform.position.y < 5);
+            Assert.False(Lost(s));
+        }
+    }
+
+    [Fact]
+    public void TapWithNothingLeftLoses() {
+        using (Session s = Run()) {
+            s.Host.Tap();
+            s.Host.Tap();
+            Assert.True(Lost(s));
+            Assert.Equal(0, s.Game.currentScore);
+        }
+    }
+
+    [Theory]
+    [InlineData("left", -2.5f)]
+    [InlineData("right", 2.5f)]
+    public void SushiIsWonBySwipingEitherWay(string side, float tentacleX) {
+        using (Session s = Run()) {
+            s.SetRound(0);
+            s.Host.Swipe(side == "left");
+            Assert.Equal(1, s.Game.currentScore);
+            GameObject tentacle = side == "left" ? s.Game.tentacleLeft : s.Game.tentacleRight;
+            s.Host.Wait(0.15f);
+            Assert.InRange(tentacle.transform.position.x, tentacleX - 1f, tentacleX + 1f);
+            s.Host.Wait(1.5f);
+            Assert.False(Lost(s));
+        }
+    }
+
+    [Fact]
+    public void SushiIsLostByATap() {
+        using (Session s = Run()) {
+            s.SetRound(0);
+            s.Host.Tap();
+            Assert.True(Lost(s));
+            Assert.Equal(0, s.Game.currentScore);
+        }
+    }
+
+    [Fact]
+    public void PeelingEveryFrameWinsThePotato() {
+        using (Session s = Run()) {
+            s.SetRound(6);
+            Potato potato = s.Game.roll.potato;
+            int taps = potato.framesCount - potato.nextFrameIndex;
+            for (int i = 0; i < taps - 1; i++) s.Host.Tap();
+            Assert.Equal(0, s.Game.currentScore);
+            Assert.Contains(s.Scene.game.peelsPools.SelectMany(p => p.peels1.Concat(p.peels2).Concat(p.peels3).Concat(p.peels4)), p => p.activeSelf);
+            s.Host.Tap();
+            s.Host.Wait(0.1f);
+            Assert.Equal(1, s.Game.currentScore);
+        }
+    }
+
+    static void TapFishWhen(Session s, Func<float, bool> arrowAt) {
+        GameObject arrow = s.Game.roll.fish.fishUI.arrow;
+        Assert.True(s.WaitFor(() => arrowAt(arrow.transform.localPosition.y), 3));
+        s.Host.Tap();
+    }
+
+    [Fact]
+    public void FishHeadCutWins() {
+        using (Session s = Run()) {
+            s.SetRound(7);
+            TapFishWhen(s, y => y < -1.2f && y > -1.6f);
+            s.Host.Wait(0.1f);
+            Assert.Equal(1, s.Game.currentScore);
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<HeadsPool>().pool, h => h.activeSelf);
+        }
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void FishTailCutOrMissLoses(bool tail) {
+        using (Session s = Run()) {
+            s.SetRound(7);
+            if (tail) TapFishWhen(s, y => y > 0 && y < 2);
+            else TapFishWhen(s, y => y < -3.5f);
+            Assert.True(Lost(s));
+            Assert.Equal(0, s.Game.currentScore);
+        }
+    }
+
+    [Fact]
+    public void GratingUpAndDownWinsTheCarrot() {
+        using (Session s = Run()) {
+            s.SetRound(8);
+            Carrot carrot = s.Game.roll.carrot;
+            float start = carrot.carrotImageTransform.position.y;
+            s.Host.Drag(600, -600);
+            Assert.True(carrot.carrotImageTransform.position.y < start - 0.5f);
+            Assert.Equal(0, s.Game.currentScore);
+            s.Host.Drag(600, -600);
+            s.Host.Wait(0.1f);
+            Assert.True(carrot.isCarrotFinished);
+            Assert.Equal(1, s.Game.currentScore);
+        }
+    }
+
+    static GameState NoToasterTutorial() {
+        GameState save = Session.OpenedToday();
+        save.toasterTutorial = false;
+        return save;
+    }
+
+    [Fact]
+    public void ReleasingTheToasterInsideTheZoneWins() {
+        using (Session s = Run(NoToasterTutorial())) {
+            s.SetRound(9);
+            s.Host.Hold(1 - s.Game.roll.toaster.percent);
+            s.Host.Wait(0.3f);
+            Assert.Equal(1, s.Game.currentScore);
+            Assert.False(Lost(s));
+        }
+    }
+
+    [Theory]
+    [InlineData(0.1f)]
+    [InlineData(1.5f)]
+    public void ReleasingTheToasterBeforeOrPastTheZoneLoses(float seconds) {
+        using (Session s = Run(NoToasterTutorial())) {
+            s.SetRound(9);
+            s.Host.Hold(seconds);
+            Assert.True(Lost(s));
+            Assert.Equal(0, s.Game.currentScore);
+        }
+    }
+
+    [Fact]
+    public void TutorialToasterFillsSlowerAndCannotBeLost() {
+        using (Session s = Run()) {
+            s.SetRound(9);
+            Toaster toaster = s.Game.roll.toaster;
+            s.Host.Hold(0.6f);
+            Assert.InRange(toaster.barGreenTutorial.fillAmount, 0.18f, 0.22f);
+            Assert.False(Lost(s));
+            s.Host.Hold(2.4f);
+            s.Host.Wait(0.3f);
+            Assert.False(Lost(s));
+            Assert.Equal(1, s.Game.currentScore);
+        }
+    }
+
+    [Fact]
+    public void RoundNotFinishedInTimeIsLostWhileClockAndPanelMove() {
+        using (Session s = Run()) {
+            float panelY = s.Game.whitePanel.anchoredPosition.y;
+            Vector3 arrow = s.Game.clock.GetComponent<Clock>().arrow.up;
+            s.Host.Wait(1f);
+            Assert.True(s.Game.whitePanel.anchoredPosition.y < panelY);
+            Assert.NotEqual(arrow, s.Game.clock.GetComponent<Clock>().arrow.up);
+            Assert.False(Lost(s));
+            s.Host.Wait(2.6f);
+            Assert.True(Lost(s));
+        }
+    }
+
+    /// <summary>
+    /// Wins the round in place as a one-piece roll and waits for the next one to land.
+    /// </summary>
+    static void WinRound(Session s) {
+        s.SetRound(1);
+        s.Host.Tap();
+        s.Host.Wait(1f);
+    }
+
+    [Fact]
+    public void WinningTheFirstRoundClearsItsHintForGood() {
+        using (Session s = Run()) {
+            Assert.True(s.Scene.tutorial.tapAnimation.activeSelf);
+            WinRound(s);
+            Assert.False(SaveLoad.savedGame.rollTutorial);
+            Assert.True(s.Scene.tutorial.tutorialActive);
+            s.Host.Quit();
+            s.Start();
+            Assert.False(SaveLoad.savedGame.rollTutorial);
+        }
+    }
+
+    [Fact]
+    public void TutorialActiveEndsWithTheLastOfItsFlags() {
+        GameState save = Session.OpenedToday();
+        save.sushiTutorial = save.potatoTutorial = save.fishTutorial = false;
+        using (Session s = Run(save)) {
+            Assert.True(s.Scene.tutorial.tutorialActive);
+            WinRound(s);
+            Assert.False(s.Scene.tutorial.tutorialActive);
+        }
+    }
+
+    static GameObject LyingCoin() {
+        return UnityEngine.Object.FindObjectsOfType<Coin>().Select(c => c.gameObject).FirstOrDefault();
+    }
+
+    [Fact]
+    public void CoinDropsAfterTwoOrThreeWinsAndATapCollectsIt() {
+        using (Session s = Run()) {
+            WinRound(s);
+            WinRound(s);
+            if (LyingCoin() == null) WinRound(s);
+            GameObject coin = LyingCoin();
+            Assert.NotNull(coin);
+            s.Host.Tap(coin.transform.position);
+            s.Host.Wait(0.2f);
+            Assert.False(coin.activeSelf);
+            Assert.Equal(1, s.Game.collected);
+            Assert.Equal("1", s.Game.collectedMain.text);
+            Assert.Equal("1", s.Game.collectedLose.text);
+            Assert.Equal("1", s.Game.collectedShop.text);
+        }
+    }
+
+    [Fact]
+    public void CoinsLeftLyingAreCollectedEveryTenSeconds() {
+        using (Session s = Run()) {
+            WinRound(s);
+            WinRound(s);
+            WinRound(s);
+            Assert.NotNull(LyingCoin());
+            // The run times out into the continue offer; play time goes on.
+            s.Host.Wait(6.5f);
+            Assert.Null(LyingCoin());
+            Assert.True(s.Game.collected >= 1);
+        }
+    }
+
+    [Fact]
+    public void BeatingTheBestShowsTheBannerOnceAndPostsTheScore() {
+        GameState save = Session.OpenedToday();
+        save.bestScore = 3;
+        using (Session s = Run(save)) {
+            s.Host.Press("LeaderboardButton");
+            for (int i = 0; i < 3; i++) WinRound(s);
+            Assert.Equal(3, s.Game.bestScore);
+            Assert.True(s.Game.newRecord.guy.transform.position.y > 8);
+            WinRound(s);
+            Assert.Equal(4, s.Game.bestScore);
+            Assert.Equal("4", s.Game.bestScoreText.text);
+            Assert.Equal(4, SaveLoad.savedGame.bestScore);
+            Assert.Equal(4, GameServiceManager.BestScores.Values.Single());
+            Assert.True(s.Game.newRecord.guy.transform.position.y < 5);
+            for (int i = 0; i < 4; i++) WinRound(s);
+            Assert.Equal(8, s.Game.bestScore);
+            Assert.True(s.Game.newRecord.guy.transform.position.y > 8);
+        }
+    }
+
+    [Fact]
+    public void EachCutShakesThePropsAndALossShakesHarder() {
+        using (Session s = Run()) {
+            s.SetRound(3);
+            Transform knife = s.Game.knife.transform;
+            Vector3 rest = knife.localPosition;
+            s.Host.Tap();
+            s.Host.Wait(0.1f);
+            Assert.NotEqual(rest, knife.localPosition);
+            Assert.True((knife.localPosition - rest).magnitude < 0.2f);
+            s.Host.Wait(0.5f);
+            Assert.Equal(rest, knife.localPosition);
+
+            s.Game.Lose();
+            s.Host.Wait(0.1f);
+            Assert.True((knife.localPosition - rest).magnitude < 0.45f);
+            Assert.NotEqual(0f, knife.eulerAngles.z);
+            s.Host.Wait(0.6f);
+            Assert.Equal(rest, knife.localPosition);
+        }
+    }
+
+    [Fact]
+    public void PeelsOffTheBoardAreHiddenAtTheNextCut() {
+        using (Session s = Run()) {
+            s.SetRound(6);
+            PeelsPool pool = s.Game.roll.potato.potatoFrames[0].peelsPool;
+            s.Host.Tap();
+            s.Host.Wait(0.5f);
+            var thrown = pool.peels1.Concat(pool.peels2).Concat(pool.peels3).Concat(pool.peels4).Where(p => p.activeSelf).ToList();
+            Assert.NotEmpty(thrown);
+            Assert.All(thrown, p => Assert.True(Mathf.Abs(p.transform.position.x) > 1.6f));
+            s.Host.Tap();
+            Assert.All(thrown, p => Assert.False(p.activeSelf));
+        }
+    }
+}
