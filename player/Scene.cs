@@ -644,7 +644,7 @@ public class Scene {
 
         GameObject bubble = Ui("ShopBubble", mainCanvas, 0, 600);
         Img(bubble, "shop_bubble");
-        bubble.AddComponent<SineMoveRect>();
+        bubble.AddComponent<SineMoveRect>()._is_ver = 1;
         GameObject videoButton = shopVideoButton = Btn("ShopVideoButton", mainCanvas, 300, 400);
         videoButton.AddComponent<ButtonShake>();
         GameObject rollTabButton = Btn("RollTabButton", mainCanvas, 200, 300, shop.ShowRollTab);
@@ -914,6 +914,6 @@ public class Scene {
 
     void CreateDecorations() {
         GameObject clouds = Ui("MenuClouds", mainCanvas, 0, 900);
-        clouds.AddComponent<SineBehaviour>();
+        clouds.AddComponent<SineBehaviour>()._is_hor = 1;
     }
 }

@@ -162,7 +162,10 @@ public class PlayTests {
     [InlineData(1.5f)]
     public void ReleasingTheToasterBeforeOrPastTheZoneLoses(float seconds) {
         using (Session s = Run(NoToasterTutorial())) {
+            // A zone that ends at a full bar cannot be overshot; fix the draw to one that can.
+            UnityEngine.Random.InitState(3);
             s.SetRound(9);
+            Assert.InRange(s.Game.roll.toaster.percent, 0.15f, 0.6f);
             s.Host.Hold(seconds);
             Assert.True(Lost(s));
             Assert.Equal(0, s.Game.currentScore);
