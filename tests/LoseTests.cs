@@ -6,11 +6,6 @@ using Xunit;
 
 public class LoseTests {
 
-    static void WinRound(Session s) {
-        s.SetRound(1);
-        s.Host.Tap();
-        s.Host.Wait(1f);
-    }
 
     /// <summary>
     /// Loses the round at once with a wrong slice, declines a continue offer, and waits for the
@@ -35,7 +30,7 @@ public class LoseTests {
     public void LosingNearTheBestOffersAContinueOnceAndNoEndsTheRun() {
         using (Session s = new Session(Session.OpenedToday())) {
             s.StartRun();
-            WinRound(s);
+            s.WinRound();
             s.Host.Wait(4.5f);
             Assert.True(Host.IsShown(s.Game.continuePanel));
             Assert.False(Host.IsShown(s.Game.loseScreen));
@@ -50,7 +45,7 @@ public class LoseTests {
     public void ContinueByVideoFreezesPlayThenGoesOnWithTheScore() {
         using (Session s = new Session(Session.OpenedToday())) {
             s.StartRun();
-            WinRound(s);
+            s.WinRound();
             s.Host.Wait(4.5f);
             Assert.True(s.Host.Press("ContinueVideoButton"));
             Assert.Equal(0f, Time.timeScale);
@@ -64,7 +59,7 @@ public class LoseTests {
             s.Host.Wait(2f);
             Assert.False(Host.IsShown(s.Game.continuePanel));
             Assert.Equal(1, s.Game.currentScore);
-            WinRound(s);
+            s.WinRound();
             Assert.Equal(2, s.Game.currentScore);
             // A second loss in the same run ends it without an offer.
             s.Host.Wait(4.5f);
@@ -80,8 +75,8 @@ public class LoseTests {
         save.collected = 42;
         using (Session s = new Session(save)) {
             s.StartRun();
-            WinRound(s);
-            WinRound(s);
+            s.WinRound();
+            s.WinRound();
             LoseRun(s);
             Assert.Equal("2", s.Game.lastScoreText.text);
             Assert.Equal("9", s.Game.bestScoreText.text);
@@ -122,9 +117,6 @@ public class LoseTests {
         }
     }
 
-    static int Count(Session s, string text) {
-        return s.Log.ToString().Split('\n').Count(line => line.Contains(text));
-    }
 
     [Fact]
     public void InterstitialAfterFourRunsAndSquarePromotionOnTheFifth() {
@@ -133,8 +125,8 @@ public class LoseTests {
             for (int run = 1; run <= 5; run++) {
                 if (run > 1) Replay(s);
                 LoseRun(s);
-                Assert.Equal(run >= 4 ? 1 : 0, Count(s, "[ads] interstitial shown"));
-                Assert.Equal(run >= 5 ? 1 : 0, Count(s, "[promo] square shown"));
+                Assert.Equal(run >= 4 ? 1 : 0, s.Count("[ads] interstitial shown"));
+                Assert.Equal(run >= 5 ? 1 : 0, s.Count("[promo] square shown"));
             }
         }
     }
@@ -154,8 +146,8 @@ public class LoseTests {
                     Assert.False(Host.IsShown(s.Game.loseScreen));
                 }
             }
-            Assert.Equal(1, Count(s, "[ads] rewarded video completed"));
-            Assert.Equal(0, Count(s, "[ads] interstitial shown"));
+            Assert.Equal(1, s.Count("[ads] rewarded video completed"));
+            Assert.Equal(0, s.Count("[ads] interstitial shown"));
         }
     }
 
@@ -169,8 +161,8 @@ public class LoseTests {
                 if (run > 1) Replay(s);
                 LoseRun(s);
             }
-            Assert.Equal(0, Count(s, "[ads] interstitial shown"));
-            Assert.Equal(0, Count(s, "[promo] square shown"));
+            Assert.Equal(0, s.Count("[ads] interstitial shown"));
+            Assert.Equal(0, s.Count("[promo] square shown"));
         }
     }
 
@@ -186,7 +178,7 @@ public class LoseTests {
             s.StartRun();
             LoseRun(s);
             Assert.Equal(requests, MobileNativeRatingRequest.RequestCount);
-            Assert.Equal(requests, Count(s, "[rating]"));
+            Assert.Equal(requests, s.Count("[rating]"));
         }
     }
 }

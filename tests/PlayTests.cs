@@ -80,6 +80,49 @@ public class PlayTests {
     }
 
     [Fact]
+    public void VerticalSwipeIsNoGestureAndATapOnACoinDoesNotCut() {
+        using (Session s = Run()) {
+            s.SetRound(0);
+            Vector2 start = Camera.main.WorldToScreenPoint(s.Game.board.transform.position);
+            EngineHost.PointerDown(start);
+            EngineHost.Frame();
+            EngineHost.PointerMove(start + new Vector2(20, 300));
+            EngineHost.Frame();
+            EngineHost.PointerUp();
+            s.Host.Wait(0.1f);
+            Assert.Equal(0, s.Game.currentScore);
+            Assert.False(Lost(s));
+
+            s.SetRound(2);
+            GameObject coin = UnityEngine.Object.Instantiate(s.Game.CoinPrefab);
+            coin.transform.position = new Vector3(1.8f, -2f, 0);
+            s.Host.Tap(coin.transform.position);
+            Assert.Equal(2, s.Game.roll.Length);
+            Assert.Equal(1, s.Game.collected);
+            s.Host.Tap();
+            Assert.Equal(1, s.Game.roll.Length);
+        }
+    }
+
+    [Fact]
+    public void NoiseStaysInRangeAndVariesSmoothly() {
+        float previous = Util.Noise.GetNoise(-1000.0, 0, 0);
+        float low = 1, high = 0;
+        for (int i = 1; i <= 4000; i++) {
+            double x = -1000.0 + i * 0.01;
+            float value = Util.Noise.GetNoise(x, 0, 0);
+            Assert.InRange(value, 0f, 1f);
+            Assert.True(System.Math.Abs(value - previous) < 0.05f);
+            low = Mathf.Min(low, value);
+            high = Mathf.Max(high, value);
+            previous = value;
+        }
+        Assert.True(high - low > 0.3f);
+        Assert.NotEqual(Util.Noise.GetNoise(12.3, 0, 0), Util.Noise.GetNoise(0, 12.3, 0));
+        Assert.InRange(Util.Noise.GetNoise(1e6 + 0.5, 2e5 + 0.25, 0.75), 0f, 1f);
+    }
+
+    [Fact]
     public void PeelingEveryFrameWinsThePotato() {
         using (Session s = Run()) {
             s.SetRound(6);
@@ -201,20 +244,12 @@ public class PlayTests {
         }
     }
 
-    /// <summary>
-    /// Wins the round in place as a one-piece roll and waits for the next one to land.
-    /// </summary>
-    static void WinRound(Session s) {
-        s.SetRound(1);
-        s.Host.Tap();
-        s.Host.Wait(1f);
-    }
 
     [Fact]
     public void WinningTheFirstRoundClearsItsHintForGood() {
         using (Session s = Run()) {
             Assert.True(s.Scene.tutorial.tapAnimation.activeSelf);
-            WinRound(s);
+            s.WinRound();
             Assert.False(SaveLoad.savedGame.rollTutorial);
             Assert.True(s.Scene.tutorial.tutorialActive);
             s.Host.Quit();
@@ -229,7 +264,7 @@ public class PlayTests {
         save.sushiTutorial = save.potatoTutorial = save.fishTutorial = false;
         using (Session s = Run(save)) {
             Assert.True(s.Scene.tutorial.tutorialActive);
-            WinRound(s);
+            s.WinRound();
             Assert.False(s.Scene.tutorial.tutorialActive);
         }
     }
@@ -241,9 +276,9 @@ public class PlayTests {
     [Fact]
     public void CoinDropsAfterTwoOrThreeWinsAndATapCollectsIt() {
         using (Session s = Run()) {
-            WinRound(s);
-            WinRound(s);
-            if (LyingCoin() == null) WinRound(s);
+            s.WinRound();
+            s.WinRound();
+            if (LyingCoin() == null) s.WinRound();
             GameObject coin = LyingCoin();
             Assert.NotNull(coin);
             s.Host.Tap(coin.transform.position);
@@ -259,9 +294,9 @@ public class PlayTests {
     [Fact]
     public void CoinsLeftLyingAreCollectedEveryTenSeconds() {
         using (Session s = Run()) {
-            WinRound(s);
-            WinRound(s);
-            WinRound(s);
+            s.WinRound();
+            s.WinRound();
+            s.WinRound();
             Assert.NotNull(LyingCoin());
             // The run times out into the continue offer; play time goes on.
             s.Host.Wait(6.5f);
@@ -276,16 +311,16 @@ public class PlayTests {
         save.bestScore = 3;
         using (Session s = Run(save)) {
             s.Host.Press("LeaderboardButton");
-            for (int i = 0; i < 3; i++) WinRound(s);
+            for (int i = 0; i < 3; i++) s.WinRound();
             Assert.Equal(3, s.Game.bestScore);
             Assert.True(s.Game.newRecord.guy.transform.position.y > 8);
-            WinRound(s);
+            s.WinRound();
             Assert.Equal(4, s.Game.bestScore);
             Assert.Equal("4", s.Game.bestScoreText.text);
             Assert.Equal(4, SaveLoad.savedGame.bestScore);
             Assert.Equal(4, GameServiceManager.BestScores.Values.Single());
             Assert.True(s.Game.newRecord.guy.transform.position.y < 5);
-            for (int i = 0; i < 4; i++) WinRound(s);
+            for (int i = 0; i < 4; i++) s.WinRound();
             Assert.Equal(8, s.Game.bestScore);
             Assert.True(s.Game.newRecord.guy.transform.position.y > 8);
         }

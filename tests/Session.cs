@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -55,12 +56,36 @@ public sealed class Session : IDisposable {
     public bool MenuShown => Host.IsShown(Game.mainMenu);
 
     /// <summary>
-    /// From the main menu, presses play and waits until the first roll has landed.
+    /// Waits until the main menu is open and both calls that open it have finished.
     /// </summary>
-    public void StartRun() {
+    public Session AtMenu() {
         if (!WaitFor(() => MenuShown, 6)) throw new InvalidOperationException("the main menu did not open");
         // Online, the failed promotion and the delayed call each open the menu; let both finish.
         Host.Wait(1.5f);
+        return this;
+    }
+
+    /// <summary>
+    /// Wins the round in place as a one-piece roll and waits for the next one to land.
+    /// </summary>
+    public void WinRound() {
+        SetRound(1);
+        Host.Tap();
+        Host.Wait(1f);
+    }
+
+    /// <summary>
+    /// The number of printed lines that contain the text.
+    /// </summary>
+    public int Count(string text) {
+        return Log.ToString().Split('\n').Count(line => line.Contains(text));
+    }
+
+    /// <summary>
+    /// From the main menu, presses play and waits until the first roll has landed.
+    /// </summary>
+    public void StartRun() {
+        AtMenu();
         Host.Press("PlayButton");
         Host.Wait(2f);
     }

@@ -7,20 +7,11 @@ using Xunit;
 
 public class SettingsTests {
 
-    static Session AtMenu(GameState save = null) {
-        Session s = new Session(save ?? Session.OpenedToday());
-        Assert.True(s.WaitFor(() => s.MenuShown, 6));
-        s.Host.Wait(1.5f);
-        return s;
-    }
 
-    static int Count(Session s, string text) {
-        return s.Log.ToString().Split('\n').Count(line => line.Contains(text));
-    }
 
     [Fact]
     public void EitherSoundButtonTogglesBothAndIsSaved() {
-        using (Session s = AtMenu()) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             Image sound = GameObject.Find("Sound").GetComponent<Image>();
             Image sound2 = GameObject.Find("Sound2").GetComponent<Image>();
             s.Host.Press("Sound");
@@ -38,11 +29,11 @@ public class SettingsTests {
 
     [Fact]
     public void VibrationToggleIsSavedAndALossVibrates() {
-        using (Session s = AtMenu()) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             s.Host.Send("Vibro", "TurnButtonOn");
             s.Host.Press("VibroButton");
             Assert.True(SaveLoad.savedGame.vibroOn);
-            Assert.Equal(1, Count(s, "[haptic] Success"));
+            Assert.Equal(1, s.Count("[haptic] Success"));
             SaveLoad.ResetSave();
             SaveLoad.Load();
             Assert.True(SaveLoad.savedGame.vibroOn);
@@ -51,7 +42,7 @@ public class SettingsTests {
             s.Host.Wait(2f);
             s.Host.Tap();
             s.Host.Tap();
-            Assert.Equal(1, Count(s, "[haptic] ImpactLight"));
+            Assert.Equal(1, s.Count("[haptic] ImpactLight"));
 
             s.Host.Wait(3f);
             if (Host.IsShown(s.Game.continuePanel)) s.Host.Press("ContinueNoButton");
@@ -66,14 +57,14 @@ public class SettingsTests {
 
     [Fact]
     public void RemovingAdsIsRefusedUnpaid() {
-        using (Session s = AtMenu()) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             s.Host.Press("NoAdsButton");
-            Assert.Equal(1, Count(s, "[alert] In-App purchase is unavailable"));
+            Assert.Equal(1, s.Count("[alert] In-App purchase is unavailable"));
             Assert.True(IAPManager.IsInitialized());
             s.Host.Press("NoAdsButton");
-            Assert.Equal(1, Count(s, "[alert] Remove Ads purchase: Purchase failed"));
+            Assert.Equal(1, s.Count("[alert] Remove Ads purchase: Purchase failed"));
             s.Host.Send("Billing", "RestorePressed");
-            Assert.Equal(2, Count(s, "[alert] Remove Ads purchase: Purchase failed"));
+            Assert.Equal(2, s.Count("[alert] Remove Ads purchase: Purchase failed"));
             Assert.Equal(0, SaveLoad.savedGame.isNoAds);
             Assert.True(GameObject.Find("NoAdsButton") != null);
         }
@@ -81,7 +72,7 @@ public class SettingsTests {
 
     [Fact]
     public void OwnedRemoveAdsIsRestoredAndStopsAds() {
-        using (Session s = AtMenu()) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             IAPManager.SetOwnedForTest("Remove Ads");
             s.Host.Press("NoAdsButton");
             s.Host.Send("Billing", "RestorePressed");
@@ -89,7 +80,7 @@ public class SettingsTests {
             Assert.True(HeyzapController.isNoAds);
             Assert.Null(GameObject.Find("NoAdsButton"));
             s.Host.Send("TelbetorInit", "CrossPromoClosed", "closed");
-            Assert.Equal(0, Count(s, "[ads] banner shown"));
+            Assert.Equal(0, s.Count("[ads] banner shown"));
             s.Host.Quit();
             s.Start();
             Assert.True(HeyzapController.isNoAds);
@@ -100,9 +91,9 @@ public class SettingsTests {
     public void LeaderboardSignsInFirstThenShowsTheBest() {
         GameState save = Session.OpenedToday();
         save.bestScore = 12;
-        using (Session s = AtMenu(save)) {
+        using (Session s = new Session(save).AtMenu()) {
             s.Host.Press("LeaderboardButton");
-            Assert.Equal(1, Count(s, "[alert] Leaderboard is unavailable"));
+            Assert.Equal(1, s.Count("[alert] Leaderboard is unavailable"));
             Assert.True(GameServiceManager.IsInitialized());
             s.Host.Press("PlayButton");
             s.Host.Wait(2f);
@@ -119,7 +110,7 @@ public class SettingsTests {
 
     [Fact]
     public void ShareWritesTheScreenshotThenSharesIt() {
-        using (Session s = AtMenu()) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             SaveLoad.savedGame.lastScore = 6;
             s.Host.Press("ShareButton");
             Assert.Contains("SCORE:", s.Scene.localization.score[1].text);
@@ -130,7 +121,7 @@ public class SettingsTests {
             Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, png.Take(4));
             Assert.Equal(1024, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
             Assert.Equal(512, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
-            Assert.Equal(0, Count(s, "[share]"));
+            Assert.Equal(0, s.Count("[share]"));
             s.Host.Wait(0.25f);
             string share = s.Log.ToString().Split('\n').Single(l => l.StartsWith("[share]"));
             Assert.Contains("I scored 6 points", share);
@@ -140,7 +131,7 @@ public class SettingsTests {
 
     [Fact]
     public void LinksOpenTheirWebAddressesAndRatingIsRecorded() {
-        using (Session s = AtMenu()) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             s.Host.Press("TwitterButton");
             s.Host.Press("FacebookButton");
             s.Host.Press("InstagramButton");
@@ -156,9 +147,9 @@ public class SettingsTests {
 
     [Fact]
     public void TestSuiteAndCrossPromotionCallbacks() {
-        using (Session s = AtMenu()) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             s.Host.Press("TestSuiteButton");
-            Assert.Equal(1, Count(s, "[ads] test suite"));
+            Assert.Equal(1, s.Count("[ads] test suite"));
 
             s.Host.Press("ShopButton");
             s.Host.Wait(2f);
@@ -170,7 +161,7 @@ public class SettingsTests {
 
             s.Host.Send("TelbetorInit", "CrossPromoClosed", "closed");
             Assert.Equal(1f, s.Game.audioController.menuTrackSource.volume);
-            Assert.Equal(1, Count(s, "[ads] banner shown"));
+            Assert.Equal(1, s.Count("[ads] banner shown"));
             Assert.True(s.WaitFor(() => s.MenuShown, 3));
 
             s.Host.Press("ShopButton");
@@ -182,7 +173,7 @@ public class SettingsTests {
 
     [Fact]
     public void CharacterTogglesItsAnimationAndBouncesBack() {
-        using (Session s = AtMenu()) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             GameObject guy = GameObject.Find("GuyButton");
             Animator animator = guy.GetComponent<Animator>();
             RectTransform rect = (RectTransform)guy.transform;
@@ -199,7 +190,7 @@ public class SettingsTests {
 
     [Fact]
     public void DecorationsMoveEveryFrame() {
-        using (Session s = AtMenu()) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             Transform background = GameObject.Find("MovingBackground").transform;
             Transform logo = GameObject.Find("Logo").transform;
             RectTransform clouds = (RectTransform)GameObject.Find("MenuClouds").transform;

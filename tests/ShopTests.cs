@@ -5,12 +5,6 @@ using Xunit;
 
 public class ShopTests {
 
-    static Session AtMenu(GameState save) {
-        Session s = new Session(save);
-        Assert.True(s.WaitFor(() => s.MenuShown, 6));
-        s.Host.Wait(1.5f);
-        return s;
-    }
 
     static void OpenShop(Session s) {
         s.Host.Press("ShopButton");
@@ -32,7 +26,7 @@ public class ShopTests {
         save.handsStatuses[1] = 1;
         save.handsStatuses[3] = 2;
         save.rollStyle = 1;
-        using (Session s = AtMenu(save)) {
+        using (Session s = new Session(save).AtMenu()) {
             OpenShop(s);
             Shop shop = s.Scene.shop;
             Assert.True(shop.handTab.activeSelf);
@@ -62,7 +56,7 @@ public class ShopTests {
         GameState save = Session.OpenedToday();
         save.handsStatuses[5] = 1;
         save.rollsStatuses[4] = 1;
-        using (Session s = AtMenu(save)) {
+        using (Session s = new Session(save).AtMenu()) {
             OpenShop(s);
             s.Host.Press("HandItem5");
             Assert.Equal(5, SaveLoad.savedGame.handStyle);
@@ -94,7 +88,7 @@ public class ShopTests {
         GameState save = Session.OpenedToday();
         save.handsStatuses[5] = 1;
         save.rollsStatuses[4] = 1;
-        using (Session s = AtMenu(save)) {
+        using (Session s = new Session(save).AtMenu()) {
             OpenShop(s);
             s.Host.Press("HandItem0");
             s.Host.Press("RollTabButton");
@@ -123,7 +117,7 @@ public class ShopTests {
 
     [Fact]
     public void LockedItemWithoutCoinsShakesTheVideoButtonAndBlocksInput() {
-        using (Session s = AtMenu(Session.OpenedToday())) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             OpenShop(s);
             Transform video = GameObject.Find("ShopVideoButton").transform;
             Vector3 rest = video.localPosition;
@@ -143,7 +137,7 @@ public class ShopTests {
     [InlineData("HandItem2", 2, "https://www.facebook.com/")]
     [InlineData("HandItem3", 3, "https://www.instagram.com/")]
     public void SocialItemsOpenTheirPageAndAreChosenHalfASecondLater(string item, int index, string url) {
-        using (Session s = AtMenu(Session.OpenedToday())) {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             OpenShop(s);
             s.Host.Press(item);
             Assert.Contains("[url] " + url, s.Log.ToString());
@@ -158,7 +152,7 @@ public class ShopTests {
     public void StoreVideoOpensTheGiftBoxThatPaysFifty() {
         GameState save = Session.OpenedToday();
         save.collected = 5;
-        using (Session s = AtMenu(save)) {
+        using (Session s = new Session(save).AtMenu()) {
             OpenShop(s);
             s.Host.Press("ShopVideoButton");
             s.Host.Wait(1.5f);
@@ -177,7 +171,7 @@ public class ShopTests {
     public void PrizeMachineSpendsAHundredAndEquipsWhatTheBoxHolds() {
         GameState save = Session.OpenedToday();
         save.collected = 150;
-        using (Session s = AtMenu(save)) {
+        using (Session s = new Session(save).AtMenu()) {
             OpenShop(s);
             s.Host.Press("HandItem7");
             s.Host.Wait(0.5f);
@@ -217,7 +211,7 @@ public class ShopTests {
     public void GiftsPayLessEachTimeDownToTwenty(int received, int paid) {
         GameState save = Session.OpenedToday();
         save.giftsRecieved = received;
-        using (Session s = AtMenu(save)) {
+        using (Session s = new Session(save).AtMenu()) {
             s.Host.Send("Game", "ShowGacha", "gift");
             s.Host.Wait(2f);
             Assert.Equal(paid, s.Game.collected);
