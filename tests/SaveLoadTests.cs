@@ -52,7 +52,9 @@ public class SaveLoadTests : IDisposable {
     [Fact]
     public void SaveFileWithForeignTypeIsRefused() {
         using (FileStream stream = File.Create(Application.persistentDataPath + "/savedGames1.gd")) {
+#pragma warning disable SYSLIB0011
             new BinaryFormatter().Serialize(stream, new List<int> { 1, 2 });
+#pragma warning restore SYSLIB0011
         }
         GameState before = SaveLoad.savedGame;
 
