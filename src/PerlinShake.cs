@@ -28,10 +28,7 @@ public class PerlinShake : MonoBehaviour {
 
     void BeginShake(float shakeMagnitude, float shakeDuration, float shakeSpeed) {
         StopAllCoroutines();
-        if (isShaking) {
-            transform.localPosition = restPosition;
-            isShaking = false;
-        }
+        ReturnToRest();
         this.shakeMagnitude = shakeMagnitude;
         this.shakeDuration = shakeDuration;
         this.shakeSpeed = shakeSpeed;
@@ -48,6 +45,13 @@ public class PerlinShake : MonoBehaviour {
     }
 
     void OnDisable() {
+        ReturnToRest();
+    }
+
+    /// <summary>
+    /// Puts back the rest position of a shake that was cut short.
+    /// </summary>
+    void ReturnToRest() {
         if (isShaking) {
             transform.localPosition = restPosition;
             isShaking = false;
