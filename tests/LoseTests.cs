@@ -6,20 +6,6 @@ using Xunit;
 
 public class LoseTests {
 
-
-    /// <summary>
-    /// Loses the round at once with a wrong slice, declines a continue offer, and waits for the
-    /// lose screen.
-    /// </summary>
-    static void LoseRun(Session s) {
-        s.SetRound(1);
-        s.Host.Tap();
-        s.Host.Tap();
-        s.Host.Wait(0.3f);
-        if (Host.IsShown(s.Game.continuePanel)) s.Host.Press("ContinueNoButton");
-        Assert.True(s.WaitFor(() => Host.IsShown(s.Game.loseScreen), 3));
-    }
-
     static void Replay(Session s) {
         string button = s.Scene.bigButtons.centerReplayButton.activeSelf ? "CenterReplayButton" : "ReplayButton";
         Assert.True(s.Host.Press(button));
@@ -77,7 +63,7 @@ public class LoseTests {
             s.StartRun();
             s.WinRound();
             s.WinRound();
-            LoseRun(s);
+            s.LoseRun();
             Assert.Equal("2", s.Game.lastScoreText.text);
             Assert.Equal("9", s.Game.bestScoreText.text);
             Assert.Equal(s.Game.collected.ToString(), s.Game.collectedLose.text);
@@ -89,7 +75,7 @@ public class LoseTests {
             Assert.False(Host.IsShown(s.Game.loseScreen));
             Assert.Equal(0, s.Game.currentScore);
             Assert.Equal(1, s.Game.roll.Type);
-            LoseRun(s);
+            s.LoseRun();
             Assert.True(s.Scene.bigButtons.rightReplayButton.GetComponent<Button>().interactable);
             s.Host.Press("HomeButton");
             Assert.True(s.WaitFor(() => s.MenuShown, 3));
@@ -108,7 +94,7 @@ public class LoseTests {
             string[] expected = { run1, run2, run3, run4 };
             for (int run = 0; run < 4; run++) {
                 if (run > 0) Replay(s);
-                LoseRun(s);
+                s.LoseRun();
                 BigButtonManager big = s.Scene.bigButtons;
                 GameObject[] buttons = { big.gatchaButton, big.videoButton, big.giftButton, big.centerReplayButton };
                 Assert.Equal(new[] { expected[run] }, buttons.Where(b => b.activeSelf).Select(b => b.name));
@@ -124,7 +110,7 @@ public class LoseTests {
             s.StartRun();
             for (int run = 1; run <= 5; run++) {
                 if (run > 1) Replay(s);
-                LoseRun(s);
+                s.LoseRun();
                 Assert.Equal(run >= 4 ? 1 : 0, s.Count("[ads] interstitial shown"));
                 Assert.Equal(run >= 5 ? 1 : 0, s.Count("[promo] square shown"));
             }
@@ -137,7 +123,7 @@ public class LoseTests {
             s.StartRun();
             for (int run = 1; run <= 4; run++) {
                 if (run > 1) Replay(s);
-                LoseRun(s);
+                s.LoseRun();
                 if (run == 3) {
                     s.Host.Press("VideoButton");
                     s.Host.Wait(3f);
@@ -159,7 +145,7 @@ public class LoseTests {
             s.StartRun();
             for (int run = 1; run <= 5; run++) {
                 if (run > 1) Replay(s);
-                LoseRun(s);
+                s.LoseRun();
             }
             Assert.Equal(0, s.Count("[ads] interstitial shown"));
             Assert.Equal(0, s.Count("[promo] square shown"));
@@ -176,7 +162,7 @@ public class LoseTests {
         save.bestScore = best;
         using (Session s = new Session(save)) {
             s.StartRun();
-            LoseRun(s);
+            s.LoseRun();
             Assert.Equal(requests, MobileNativeRatingRequest.RequestCount);
             Assert.Equal(requests, s.Count("[rating]"));
         }

@@ -75,6 +75,19 @@ public sealed class Session : IDisposable {
     }
 
     /// <summary>
+    /// Loses the round at once with a wrong slice, declines a continue offer, and waits for the
+    /// lose screen.
+    /// </summary>
+    public void LoseRun() {
+        SetRound(1);
+        Host.Tap();
+        Host.Tap();
+        Host.Wait(0.3f);
+        if (Host.IsShown(Game.continuePanel)) Host.Press("ContinueNoButton");
+        if (!WaitFor(() => Host.IsShown(Game.loseScreen), 3)) throw new InvalidOperationException("the lose screen did not open");
+    }
+
+    /// <summary>
     /// The number of printed lines that contain the text.
     /// </summary>
     public int Count(string text) {

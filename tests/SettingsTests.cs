@@ -40,13 +40,8 @@ public class SettingsTests {
 
             s.Host.Press("PlayButton");
             s.Host.Wait(2f);
-            s.Host.Tap();
-            s.Host.Tap();
+            s.LoseRun();
             Assert.Equal(1, s.Count("[haptic] ImpactLight"));
-
-            s.Host.Wait(3f);
-            if (Host.IsShown(s.Game.continuePanel)) s.Host.Press("ContinueNoButton");
-            s.Host.Wait(1f);
             s.Host.Press("HomeButton");
             s.Host.Wait(2f);
             s.Host.Press("VibroButton");

@@ -227,12 +227,7 @@ public class ShopTests {
         using (Session s = new Session(Session.OpenedToday())) {
             s.StartRun();
             for (int run = 1; run <= 3; run++) {
-                s.SetRound(1);
-                s.Host.Tap();
-                s.Host.Tap();
-                s.Host.Wait(0.3f);
-                if (Host.IsShown(s.Game.continuePanel)) s.Host.Press("ContinueNoButton");
-                s.Host.Wait(1f);
+                s.LoseRun();
                 int before = s.Game.collected;
                 if (run == 2) s.Host.Press("GiftButton");
                 if (run == 3) s.Host.Press("VideoButton");
