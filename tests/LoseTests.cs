@@ -103,7 +103,6 @@ public class LoseTests {
         }
     }
 
-
     [Fact]
     public void InterstitialAfterFourRunsAndSquarePromotionOnTheFifth() {
         using (Session s = new Session(Session.OpenedToday())) {

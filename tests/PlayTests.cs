@@ -244,7 +244,6 @@ public class PlayTests {
         }
     }
 
-
     [Fact]
     public void WinningTheFirstRoundClearsItsHintForGood() {
         using (Session s = Run()) {

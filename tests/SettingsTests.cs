@@ -7,8 +7,6 @@ using Xunit;
 
 public class SettingsTests {
 
-
-
     [Fact]
     public void EitherSoundButtonTogglesBothAndIsSaved() {
         using (Session s = new Session(Session.OpenedToday()).AtMenu()) {

@@ -5,7 +5,6 @@ using Xunit;
 
 public class ShopTests {
 
-
     static void OpenShop(Session s) {
         s.Host.Press("ShopButton");
         Assert.True(s.WaitFor(() => Host.IsShown(s.Game.shopScreen), 3));
