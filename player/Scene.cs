@@ -625,12 +625,11 @@ public class Scene {
     void CreateContinuePanel() {
         GameObject bubble = Ui("ContinueBubble", mainCanvas, 0, 200);
         Img(bubble, "continue_bubble");
-        Text question = Txt("ContinueQuestion", bubble.transform, "CONTINUE?");
+        continueQuestion = Txt("ContinueQuestion", bubble.transform, "CONTINUE?");
         game.continuePanel = Panel("ContinuePanel", mainCanvas,
             bubble,
             continueVideoButton = Btn("ContinueVideoButton", mainCanvas, 0, -200),
             Btn("ContinueNoButton", mainCanvas, 0, -450, game.NoContinue));
-        continueQuestion = question;
     }
 
     Text continueQuestion;
@@ -750,10 +749,10 @@ public class Scene {
         GameObject rightBox = Btn("RightBox", mainCanvas, 250, 100, gachaPanel.OpenRightGacha);
         GameObject home = Btn("GachaHomeButton", mainCanvas, -300, 800, game.ShowMainMenu);
 
-        game.gachaScreen = Panel("GachaScreen", mainCanvas, machine, gachaGuy, gachaPanel.gachaBubble.gameObject,
-            gachaPanel.gachaQuestionButton, gachaPanel.gachaPlayButton, leftBox, rightBox, home);
-        foreach (GameObject element in new[] { machine, gachaGuy, gachaPanel.gachaBubble.gameObject, gachaPanel.gachaQuestionButton,
-                                               gachaPanel.gachaPlayButton, leftBox, rightBox, home }) {
+        GameObject[] elements = { machine, gachaGuy, gachaPanel.gachaBubble.gameObject, gachaPanel.gachaQuestionButton,
+                                  gachaPanel.gachaPlayButton, leftBox, rightBox, home };
+        game.gachaScreen = Panel("GachaScreen", mainCanvas, elements);
+        foreach (GameObject element in elements) {
             element.transform.SetParent(game.gachaScreen.transform, false);
         }
         gachaPanel.leftHandBoard = Ui("LeftHandBoard", leftBox.transform);
