@@ -15,7 +15,7 @@ public class Host {
     public readonly Scene scene;
     readonly TextWriter output;
 
-    public Host(string saveFolder, int width = 1080, int height = 1920, bool online = true, TextWriter output = null) {
+    public Host(string saveFolder, int width = 1080, int height = 1920, bool online = true, TextWriter output = null, bool resetSave = false) {
         this.output = output ?? Console.Out;
         EngineHost.PersistentDataPath = saveFolder;
         EngineHost.ScreenWidth = width;
@@ -24,6 +24,7 @@ public class Host {
         EngineHost.Reset();
         SaveLoad.ResetSave();
         scene = Scene.Build();
+        scene.game.isResetSave = resetSave;
         EngineHost.LoadScene();
     }
 
@@ -138,8 +139,17 @@ public class Host {
         EngineHost.Frame();
     }
 
+    /// <summary>
+    /// Methods that only a completed purchase may call: they remove the ads.
+    /// </summary>
+    static readonly string[] paidOnly = { "RemoveAds", "PurchaseCompletedHandler", "RestoreCompletedHandler" };
+
     public void Send(string name, string method, string argument = null) {
         GameObject target = GameObject.Find(name);
+        if (paidOnly.Contains(method)) {
+            output.WriteLine("send: " + method + " is left to a completed purchase");
+            return;
+        }
         if (target == null) {
             output.WriteLine("send: no active object " + name);
             return;
@@ -186,8 +196,10 @@ public class Host {
         Line("score", game.currentScore);
         Line("best", game.bestScore);
         Line("coins", game.collected);
-        Line("roll type", game.roll.Type);
-        Line("round", Round(game.roll));
+        // Before Game.Awake picks the first roll (or when it stopped at a refused save) it is roll1.
+        Roll roll = game.roll ?? game.roll1;
+        Line("roll type", roll.Type);
+        Line("round", Round(roll));
         List<string> panels = new List<string>();
         if (IsShown(game.mainMenu)) panels.Add("main menu");
         if (IsShown(scene.dailyRewardsPanel)) panels.Add("daily rewards");

@@ -712,8 +712,8 @@ public class Scene {
             Ui("Arrow", board.transform);
             Ui("Lock", board.transform);
             Txt("Text", Ui("Price", board.transform).transform);
-            Ui("Facebook", board.transform);
-            Ui("Instagram", board.transform);
+            Ui("Facebook", board.transform).SetActive(false);
+            Ui("Instagram", board.transform).SetActive(false);
             ShopItem item = itemObject.AddComponent<ShopItem>();
             item.item = itemObject;
             item.rewardedButtonStore = videoButton;
@@ -772,9 +772,9 @@ public class Scene {
         gachaPanel.giftBoxAnimator.AddEvent("Show", 1.5f, "GiftBoxAnimationEnd");
         gachaPanel.guy = Ui("GiftGuy", mainCanvas, 0, -600);
         gachaPanel.gachaParticles = Particles("GachaParticles").gameObject;
-        gachaPanel.homeButton = (RectTransform)Btn("GiftHomeButton", mainCanvas, -300, -1500, game.ShowMainMenu).transform;
-        gachaPanel.playButton = (RectTransform)Btn("GiftPlayButton", mainCanvas, 0, -1500, game.Restart).transform;
-        gachaPanel.storeButton = (RectTransform)Btn("GiftStoreButton", mainCanvas, 300, -1500, game.ShowShop).transform;
+        gachaPanel.homeButton = (RectTransform)Btn("GiftHomeButton", gachaPanel.guy.transform, -300, -1500, game.ShowMainMenu).transform;
+        gachaPanel.playButton = (RectTransform)Btn("GiftPlayButton", gachaPanel.guy.transform, 0, -1500, game.Restart).transform;
+        gachaPanel.storeButton = (RectTransform)Btn("GiftStoreButton", gachaPanel.guy.transform, 300, -1500, game.ShowShop).transform;
         gachaPanel.coinsNum = Txt("GiftCoinsText", mainCanvas);
         gachaPanel.handBoard = Ui("GiftHandBoard", mainCanvas);
         gachaPanel.rollBoard = Ui("GiftRollBoard", mainCanvas);
@@ -869,6 +869,8 @@ public class Scene {
         }
         sound.secondSoundBtn = sound2;
         sound2.secondSoundBtn = sound;
+        game.mainMenu.elements.Add(Movable(sound.gameObject));
+        game.loseScreen.elements.Add(Movable(sound2.gameObject));
 
         VibroController vibro = Obj("Vibro").AddComponent<VibroController>();
         vibro.button = Btn("VibroButton", mainCanvas, -300, -400, vibro.SetIsVibroOn);

@@ -90,6 +90,9 @@ public class Game : MonoBehaviour {
     private void Awake() {
         splashScreen.GetComponent<MeshRenderer>().enabled = true;
         SaveLoad.Load();
+        if (isResetSave) {
+            SaveLoad.ResetSave();
+        }
         Application.targetFrameRate = 60;
         Debug.logger.logEnabled = false;
         bestScore = SaveLoad.savedGame.bestScore;
@@ -416,6 +419,8 @@ public class Game : MonoBehaviour {
         // timeout from firing Lose a second time.
         StopCoroutine("WaitForWin");
         StopCoroutine("Play");
+        // The toaster takes no more input until its next round's Reset enables it again.
+        roll.toaster.enabled = false;
         clock.SendMessage("Lose");
         LeanTween.cancel(whitePanel.gameObject);
         LeanTween.moveY(whitePanel, whitePanelPosStart, 0);

@@ -9,6 +9,12 @@ public class MainMenu : MonoBehaviour {
 
     public void Show()
     {
+        MainMenuBubble.gameObject.SetActive(true);
+        CollectedText.SetActive(true);
+        Coin.SetActive(true);
+        Logo.SetActive(true);
+        Guy.SetActive(true);
+
         // The three tweens run for different lengths, so the guy settles first and the logo last.
         LeanTween.moveY(MainMenuBubble, -70f, 1f).setEase(LeanTweenType.easeOutElastic);
 

@@ -4,7 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Perlin-noise shake of a prop around its resting local position. PlayShake is the light shake of
 /// every cut and uses the fields as set; PlayShakeLose is the stronger and longer shake of a loss.
-/// The prop always ends where it started, even when a new shake interrupts a running one.
+/// The prop always ends where it started, even when a new shake interrupts a running one. A prop
+/// that is tweening is not shaken, and a tween that starts during a shake ends it, so the prop
+/// ends where its tween puts it.
 /// </summary>
 public class PerlinShake : MonoBehaviour {
     public bool test;
@@ -27,6 +29,8 @@ public class PerlinShake : MonoBehaviour {
     }
 
     void BeginShake(float shakeMagnitude, float shakeDuration, float shakeSpeed) {
+        if (LeanTween.isTweening(gameObject))
+            return;
         StopAllCoroutines();
         ReturnToRest();
         this.shakeMagnitude = shakeMagnitude;
@@ -64,7 +68,7 @@ public class PerlinShake : MonoBehaviour {
         isShaking = true;
         float randomStart = Random.Range(-1000.0f, 1000.0f);
 
-        while (elapsed < shakeDuration) {
+        while (elapsed < shakeDuration && !LeanTween.isTweening(gameObject)) {
             elapsed += Time.deltaTime;
             float percentComplete = elapsed / shakeDuration;
             // Full strength for the first half, then fading to zero at the end.

@@ -244,6 +244,7 @@ public class Toaster : MonoBehaviour {
         toast2.transform.position = new Vector3(toast2.transform.position.x, y_unloaded.position.y, toast2.transform.position.z);
         handle.transform.position = new Vector3(handle.transform.position.x, y_unloaded.position.y - 4 * 0.01f, handle.transform.position.z);
         SetBar();
+        enabled       = true;
         isActive      = true;
         lamp.sprite   = greyLamp;
         greenRised    = false;

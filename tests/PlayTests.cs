@@ -216,6 +216,21 @@ public class PlayTests {
     }
 
     [Fact]
+    public void ToasterLostByTheTimerTakesNoMoreInput() {
+        using (Session s = Run(NoToasterTutorial())) {
+            // A run at its best score always gets the continue offer.
+            s.WinRound();
+            s.SetRound(9);
+            Assert.True(s.WaitFor(() => Host.IsShown(s.Game.continuePanel), 5));
+            s.Host.Hold(1 - s.Game.roll.toaster.percent);
+            s.Host.Hold(1.5f);
+            s.Host.Wait(0.3f);
+            Assert.Equal(1, s.Game.currentScore);
+            Assert.False(Host.IsShown(s.Game.loseScreen));
+        }
+    }
+
+    [Fact]
     public void TutorialToasterFillsSlowerAndCannotBeLost() {
         using (Session s = Run()) {
             s.SetRound(9);
@@ -329,21 +344,32 @@ public class PlayTests {
     public void EachCutShakesThePropsAndALossShakesHarder() {
         using (Session s = Run()) {
             s.SetRound(3);
-            Transform knife = s.Game.knife.transform;
-            Vector3 rest = knife.localPosition;
+            Assert.True(LeanTween.isTweening(s.Game.mushroomRight));
+            s.Host.Tap();
+            s.Host.Wait(1f);
+            Assert.Equal(-3.9f, s.Game.mushroomRight.transform.position.y, 3);
+            Assert.Equal(-3.7f, s.Game.onion.transform.position.y, 3);
+
+            GameObject[] props = { s.Game.knife, s.Game.onion, s.Game.chopstickLeft, s.Game.chopstickRight,
+                s.Game.chopstickPodium, s.Game.mushroomLeft, s.Game.mushroomRight };
+            Vector3[] rest = props.Select(p => p.transform.localPosition).ToArray();
+            float Farthest() => props.Select((p, i) => (p.transform.localPosition - rest[i]).magnitude).Max();
             s.Host.Tap();
             s.Host.Wait(0.1f);
-            Assert.NotEqual(rest, knife.localPosition);
-            Assert.True((knife.localPosition - rest).magnitude < 0.2f);
+            // A cut (magnitude 0.18) moves a prop at most 0.18 * 0.71 off its rest.
+            Assert.InRange(Farthest(), 0.001f, 0.15f);
             s.Host.Wait(0.5f);
-            Assert.Equal(rest, knife.localPosition);
+            Assert.Equal(0f, Farthest());
 
             s.Game.Lose();
-            s.Host.Wait(0.1f);
-            Assert.True((knife.localPosition - rest).magnitude < 0.45f);
-            Assert.NotEqual(0f, knife.eulerAngles.z);
-            s.Host.Wait(0.6f);
-            Assert.Equal(rest, knife.localPosition);
+            float farthest = 0f;
+            for (int frame = 0; frame < 36; frame++) {
+                EngineHost.Frame();
+                farthest = Mathf.Max(farthest, Farthest());
+            }
+            Assert.True(farthest > 0.15f);
+            Assert.NotEqual(0f, s.Game.knife.transform.eulerAngles.z);
+            Assert.Equal(0f, Farthest());
         }
     }
 

@@ -7,16 +7,28 @@ using Xunit;
 
 public class SettingsTests {
 
+    static bool Placed(Image button) {
+        return button.rectTransform.anchoredPosition == (Vector2)button.GetComponent<MovableUI>().targetPosition;
+    }
+
     [Fact]
     public void EitherSoundButtonTogglesBothAndIsSaved() {
         using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
             Image sound = GameObject.Find("Sound").GetComponent<Image>();
             Image sound2 = GameObject.Find("Sound2").GetComponent<Image>();
+            Assert.True(Placed(sound));
+            Assert.False(Placed(sound2));
             s.Host.Press("Sound");
             Assert.Equal(0f, AudioListener.volume);
             Assert.False(SaveLoad.savedGame.soundOn);
             Assert.Equal("sound_off", sound.sprite.name);
             Assert.Equal("sound_off", sound2.sprite.name);
+            s.Host.Press("PlayButton");
+            s.Host.Wait(2f);
+            Assert.False(Placed(sound));
+            s.LoseRun();
+            s.Host.Wait(1f);
+            Assert.True(Placed(sound2));
             s.Host.Press("Sound2");
             Assert.Equal(1f, AudioListener.volume);
             Assert.True(SaveLoad.savedGame.soundOn);
@@ -58,6 +70,9 @@ public class SettingsTests {
             Assert.Equal(1, s.Count("[alert] Remove Ads purchase: Purchase failed"));
             s.Host.Send("Billing", "RestorePressed");
             Assert.Equal(2, s.Count("[alert] Remove Ads purchase: Purchase failed"));
+            s.Host.Send("Heyzap", "RemoveAds");
+            s.Host.Send("Billing", "PurchaseCompletedHandler");
+            Assert.Equal(2, s.Count("is left to a completed purchase"));
             Assert.Equal(0, SaveLoad.savedGame.isNoAds);
             Assert.True(GameObject.Find("NoAdsButton") != null);
         }

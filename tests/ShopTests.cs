@@ -38,6 +38,8 @@ public class ShopTests {
             Assert.False(Part("HandItem1", "Lock").activeSelf);
             Assert.False(Part("HandItem1", "Arrow").activeSelf);
             Assert.True(Part("HandItem2", "Facebook").activeSelf);
+            Assert.False(Part("HandItem2", "Instagram").activeSelf);
+            Assert.False(Part("HandItem7", "Facebook").activeSelf);
 
             s.Host.Press("RollTabButton");
             Assert.True(shop.rollTab.activeSelf);
@@ -144,6 +146,8 @@ public class ShopTests {
             s.Host.Wait(0.6f);
             Assert.Equal(index, SaveLoad.savedGame.handStyle);
             Assert.Equal(2, SaveLoad.savedGame.handsStatuses[index]);
+            Assert.False(Part(item, "Facebook").activeSelf);
+            Assert.False(Part(item, "Instagram").activeSelf);
         }
     }
 
@@ -218,6 +222,7 @@ public class ShopTests {
             s.Host.Press("GiftHomeButton");
             Assert.True(s.WaitFor(() => s.MenuShown, 3));
             Assert.False(s.Scene.gachaPanel.giftBox.activeSelf);
+            Assert.Null(GameObject.Find("GiftHomeButton"));
         }
     }
 

@@ -81,6 +81,51 @@ public class StartTests {
         }
     }
 
+    [Fact]
+    public void ResetSaveStartsFromANewSaveAndQuitWritesIt() {
+        GameState save = Session.OpenedToday();
+        save.collected = 40;
+        save.bestScore = 9;
+        save.rollStyle = 4;
+        using (Session s = new Session(save)) {
+            s.Host = new Host(s.Folder, output: s.Log, resetSave: true);
+            Assert.Equal(0, s.Game.collected);
+            Assert.Equal(0, s.Game.bestScore);
+            s.Host.Quit();
+
+            s.Start();
+            Assert.Equal(0, s.Game.bestScore);
+            Assert.Equal(1, SaveLoad.savedGame.rollStyle);
+            Assert.Equal(0, SaveLoad.savedGame.collected);
+        }
+    }
+
+    [Fact]
+    public void CorruptSaveStopsAwakeAndStateStillPrints() {
+        using (Session s = new Session()) {
+            System.IO.File.WriteAllText(s.Folder + "/savedGames1.gd", "not a save");
+            s.Start();
+            Assert.Contains(EngineHost.Errors, e => e is System.Runtime.Serialization.SerializationException);
+            Assert.True(s.Host.Execute("state"));
+            Assert.Contains("roll type: ", s.Log.ToString());
+            Assert.True(s.Host.Execute("wait 1"));
+        }
+    }
+
+    [Fact]
+    public void MainMenuViewHiddenThenShownComesBack() {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
+            MainMenu view = GameObject.Find("MainMenuView").GetComponent<MainMenu>();
+            GameObject[] parts = { view.MainMenuBubble.gameObject, view.CollectedText, view.Coin, view.Logo, view.Guy };
+            s.Host.Send("MainMenuView", "Hide");
+            Assert.All(parts, part => Assert.False(part.activeSelf));
+            s.Host.Send("MainMenuView", "Show");
+            s.Host.Wait(1.5f);
+            Assert.All(parts, part => Assert.True(part.activeSelf));
+            Assert.Equal(-3.7f, view.Guy.transform.position.y, 3);
+        }
+    }
+
     [Theory]
     [InlineData("ru_RU.UTF-8", "ru", "РЕКОРД ", "НОВЫЙ РЕКОРД", "ПРОДОЛЖИТЬ?", "ОЧКИ")]
     [InlineData("fr_FR.UTF-8", "fr", "RECORD ", "NOUVEAU RECORD", "CONTINUER ?", "SCORE")]

@@ -254,13 +254,13 @@ public static class EngineHost
     // Picks the method to call with `arg`: one taking the argument, else one taking nothing.
     internal static MethodInfo FindMethod(Type type, string name, object arg, out object[] args)
     {
-        MethodInfo none = null, nullable = null;
+        MethodInfo none = null;
         foreach (MethodInfo m in Methods(type, name))
         {
             ParameterInfo[] ps = m.GetParameters();
             if (ps.Length == 0) { none ??= m; continue; }
             Type p = ps[0].ParameterType;
-            if (arg == null) { if (!p.IsValueType) nullable ??= m; continue; }
+            if (arg == null) continue;
             if (p.IsInstanceOfType(arg)) { args = new[] { arg }; return m; }
             if (arg is IConvertible && (p.IsPrimitive || p == typeof(string)))
             {
@@ -269,8 +269,8 @@ public static class EngineHost
             }
         }
         if (none != null) { args = new object[0]; return none; }
-        args = new object[] { null };
-        return nullable;
+        args = null;
+        return null;
     }
 
     // Engine messages: no parameters (OnApplicationPause may take a bool, given true).
