@@ -1,5 +1,4 @@
 using System.Linq;
-using EasyMobile;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -162,7 +161,6 @@ public class LoseTests {
         using (Session s = new Session(save)) {
             s.StartRun();
             s.LoseRun();
-            Assert.Equal(requests, MobileNativeRatingRequest.RequestCount);
             Assert.Equal(requests, s.Count("[rating]"));
         }
     }

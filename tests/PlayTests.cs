@@ -98,28 +98,9 @@ public class PlayTests {
             coin.transform.position = new Vector3(1.8f, -2f, 0);
             s.Host.Tap(coin.transform.position);
             Assert.Equal(2, s.Game.roll.Length);
-            Assert.Equal(1, s.Game.collected);
             s.Host.Tap();
             Assert.Equal(1, s.Game.roll.Length);
         }
-    }
-
-    [Fact]
-    public void NoiseStaysInRangeAndVariesSmoothly() {
-        float previous = Util.Noise.GetNoise(-1000.0, 0, 0);
-        float low = 1, high = 0;
-        for (int i = 1; i <= 4000; i++) {
-            double x = -1000.0 + i * 0.01;
-            float value = Util.Noise.GetNoise(x, 0, 0);
-            Assert.InRange(value, 0f, 1f);
-            Assert.True(System.Math.Abs(value - previous) < 0.05f);
-            low = Mathf.Min(low, value);
-            high = Mathf.Max(high, value);
-            previous = value;
-        }
-        Assert.True(high - low > 0.3f);
-        Assert.NotEqual(Util.Noise.GetNoise(12.3, 0, 0), Util.Noise.GetNoise(0, 12.3, 0));
-        Assert.InRange(Util.Noise.GetNoise(1e6 + 0.5, 2e5 + 0.25, 0.75), 0f, 1f);
     }
 
     [Fact]

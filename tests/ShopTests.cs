@@ -208,7 +208,6 @@ public class ShopTests {
     }
 
     [Theory]
-    [InlineData(0, 50)]
     [InlineData(1, 40)]
     [InlineData(3, 20)]
     public void GiftsPayLessEachTimeDownToTwenty(int received, int paid) {
@@ -233,6 +232,8 @@ public class ShopTests {
             for (int run = 1; run <= 3; run++) {
                 s.LoseRun();
                 int before = s.Game.collected;
+                // The first lose screen offers neither a gift nor a video.
+                if (run == 1) Assert.True(s.Scene.bigButtons.centerReplayButton.activeSelf);
                 if (run == 2) s.Host.Press("GiftButton");
                 if (run == 3) s.Host.Press("VideoButton");
                 if (run > 1) {

@@ -8,10 +8,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
 
 namespace EasyMobile {
-    public class IAPProduct {
-        public string Name { get; }
-        public IAPProduct(string name) { Name = name; }
-    }
+    public class IAPProduct { }
 
     public static class IAPManager {
         public static event Action<IAPProduct> PurchaseCompleted, PurchaseFailed;
@@ -38,7 +35,7 @@ namespace EasyMobile {
 
         public static void Purchase(string productName) {
             Console.WriteLine("[iap] purchase " + productName);
-            var product = new IAPProduct(productName);
+            var product = new IAPProduct();
             if (owned.Contains(productName)) {
                 Console.WriteLine("[iap] purchase completed: " + productName);
                 PurchaseCompleted?.Invoke(product);
@@ -62,16 +59,12 @@ namespace EasyMobile {
         public static Product GetProduct(string productName) => new Product();
     }
 
-    public class MobileNativeAlert {
-        public string Title { get; }
-        public string Message { get; }
-        public MobileNativeAlert(string title, string message) { Title = title; Message = message; }
-    }
+    public class MobileNativeAlert { }
 
     public static class MobileNativeUI {
         public static MobileNativeAlert Alert(string title, string message) {
             Console.WriteLine("[alert] " + title + ": " + message);
-            return new MobileNativeAlert(title, message);
+            return new MobileNativeAlert();
         }
     }
 
@@ -85,7 +78,6 @@ namespace EasyMobile {
 
         /// <summary>Best score reported to each leaderboard since the last reset.</summary>
         public static IReadOnlyDictionary<string, long> BestScores => best;
-        public static long BestScore(string leaderboardName) => best.TryGetValue(leaderboardName, out long s) ? s : 0;
 
         public static bool IsInitialized() => signedIn;
 
@@ -109,18 +101,8 @@ namespace EasyMobile {
     }
 
     public static class MobileNativeRatingRequest {
-        /// <summary>How many times the rating prompt was asked for since the last reset.</summary>
-        public static int RequestCount;
-
-        static MobileNativeRatingRequest() {
-            EngineHost.OnReset += () => RequestCount = 0;
-        }
-
         public static bool CanRequestRating() => true;
 
-        public static void RequestRating() {
-            RequestCount++;
-            Console.WriteLine("[rating] rating requested (" + RequestCount + ")");
-        }
+        public static void RequestRating() => Console.WriteLine("[rating] rating requested");
     }
 }

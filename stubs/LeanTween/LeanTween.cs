@@ -11,12 +11,8 @@ using UnityEngine;
 
 public enum LeanTweenType
 {
-    notUsed, linear, easeOutQuad, easeInQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-    easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
-    easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-    easeInCirc, easeOutCirc, easeInOutCirc, easeInBounce, easeOutBounce, easeInOutBounce,
-    easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic, easeInOutElastic,
-    easeSpring, easeShake, punch, once, clamp, pingPong, animationCurve
+    linear, easeOutQuad, easeInOutQuad, easeOutCubic, easeInOutCubic, easeInExpo, easeOutExpo,
+    easeInCirc, easeOutBounce, easeInBack, easeInElastic, easeOutElastic
 }
 
 /// <summary>A cubic Bezier path given as four points in LeanTween's order: start, control
@@ -36,12 +32,6 @@ public class LTBezierPath
         float u = 1f - t;
         return p0 * (u * u * u) + p1 * (3f * u * u * t) + p2 * (3f * u * t * t) + p3 * (t * t * t);
     }
-
-    internal Vector3 tangent(float t)
-    {
-        float u = 1f - t;
-        return (p1 - p0) * (3f * u * u) + (p2 - p1) * (6f * u * t) + (p3 - p2) * (3f * t * t);
-    }
 }
 
 /// <summary>One tween. The set* methods return the same descriptor for chaining.</summary>
@@ -51,7 +41,7 @@ public class LTDescr
     internal bool hasOwner;
     internal float delay, time, passed, from = 0f, to = 1f;
     internal int direction = 1;
-    internal bool started, dead, pingPong, orientToPath;
+    internal bool started, dead, pingPong;
     internal LeanTweenType ease = LeanTweenType.linear;
     internal Action init;          // reads the start value when the tween starts
     internal Action<float> apply;  // applies the eased ratio
@@ -62,7 +52,8 @@ public class LTDescr
     public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
     public LTDescr setDelay(float delay) { this.delay = delay; return this; }
     public LTDescr setOnUpdate(Action<float> onUpdate) { this.onUpdate = onUpdate; return this; }
-    public LTDescr setOrientToPath(bool doesOrient) { orientToPath = doesOrient; return this; }
+    // The scripts pass false only: a path tween here never turns the object.
+    public LTDescr setOrientToPath(bool doesOrient) { return this; }
     public LTDescr setLoopPingPong() { pingPong = true; return this; }
 
     private const float Eps = 1e-5f;
@@ -223,24 +214,7 @@ public static class LeanTween
     public static LTDescr moveLocal(GameObject gameObject, Vector3[] to, float time)
     {
         var path = new LTBezierPath(to);
-        LTDescr d = null;
-        d = Push(gameObject, time, null, e =>
-        {
-            Transform t = gameObject.transform;
-            t.localPosition = path.point(e);
-            if (d.orientToPath)
-            {
-                Vector3 dir = path.tangent(e);
-                if (dir.x * dir.x + dir.y * dir.y < 1e-12f)
-                    dir = path.point(Math.Min(1f, e + 0.001f)) - path.point(Math.Max(0f, e - 0.001f));
-                if (dir.x * dir.x + dir.y * dir.y > 1e-12f)
-                {
-                    Vector3 a = t.localEulerAngles;
-                    t.localEulerAngles = new Vector3(a.x, a.y, MathF.Atan2(dir.y, dir.x) * 180f / MathF.PI);
-                }
-            }
-        });
-        return d;
+        return Push(gameObject, time, null, e => gameObject.transform.localPosition = path.point(e));
     }
 
     public static LTDescr scale(GameObject gameObject, Vector3 to, float time)
@@ -333,52 +307,24 @@ public static class LeanTween
     {
         if (t <= 0f) return 0f;
         if (t >= 1f) return 1f;
-        const float c1 = 1.70158f, c2 = c1 * 1.525f, c3 = c1 + 1f, c4 = 2f * MathF.PI / 3f, c5 = 2f * MathF.PI / 4.5f;
+        const float c1 = 1.70158f, c3 = c1 + 1f, c4 = 2f * MathF.PI / 3f;
         switch (type)
         {
-            case LeanTweenType.easeInQuad: return PowIn(t, 2);
             case LeanTweenType.easeOutQuad: return PowOut(t, 2);
             case LeanTweenType.easeInOutQuad: return PowInOut(t, 2);
-            case LeanTweenType.easeInCubic: return PowIn(t, 3);
             case LeanTweenType.easeOutCubic: return PowOut(t, 3);
             case LeanTweenType.easeInOutCubic: return PowInOut(t, 3);
-            case LeanTweenType.easeInQuart: return PowIn(t, 4);
-            case LeanTweenType.easeOutQuart: return PowOut(t, 4);
-            case LeanTweenType.easeInOutQuart: return PowInOut(t, 4);
-            case LeanTweenType.easeInQuint: return PowIn(t, 5);
-            case LeanTweenType.easeOutQuint: return PowOut(t, 5);
-            case LeanTweenType.easeInOutQuint: return PowInOut(t, 5);
-            case LeanTweenType.easeInSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-            case LeanTweenType.easeOutSine: return MathF.Sin(t * MathF.PI / 2f);
-            case LeanTweenType.easeInOutSine: return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
             case LeanTweenType.easeInExpo: return MathF.Pow(2f, 10f * t - 10f);
             case LeanTweenType.easeOutExpo: return 1f - MathF.Pow(2f, -10f * t);
-            case LeanTweenType.easeInOutExpo:
-                return t < 0.5f ? MathF.Pow(2f, 20f * t - 10f) / 2f : (2f - MathF.Pow(2f, -20f * t + 10f)) / 2f;
             case LeanTweenType.easeInCirc: return 1f - MathF.Sqrt(1f - t * t);
-            case LeanTweenType.easeOutCirc: return MathF.Sqrt(1f - (t - 1f) * (t - 1f));
-            case LeanTweenType.easeInOutCirc:
-                return t < 0.5f ? (1f - MathF.Sqrt(1f - 4f * t * t)) / 2f
-                                : (MathF.Sqrt(1f - (-2f * t + 2f) * (-2f * t + 2f)) + 1f) / 2f;
-            case LeanTweenType.easeInBounce: return 1f - BounceOut(1f - t);
             case LeanTweenType.easeOutBounce: return BounceOut(t);
-            case LeanTweenType.easeInOutBounce:
-                return t < 0.5f ? (1f - BounceOut(1f - 2f * t)) / 2f : (1f + BounceOut(2f * t - 1f)) / 2f;
             case LeanTweenType.easeInBack: return c3 * t * t * t - c1 * t * t;
-            case LeanTweenType.easeOutBack: return 1f + c3 * MathF.Pow(t - 1f, 3) + c1 * MathF.Pow(t - 1f, 2);
-            case LeanTweenType.easeInOutBack:
-                return t < 0.5f ? MathF.Pow(2f * t, 2) * ((c2 + 1f) * 2f * t - c2) / 2f
-                                : (MathF.Pow(2f * t - 2f, 2) * ((c2 + 1f) * (t * 2f - 2f) + c2) + 2f) / 2f;
             case LeanTweenType.easeInElastic: return -MathF.Pow(2f, 10f * t - 10f) * MathF.Sin((t * 10f - 10.75f) * c4);
             case LeanTweenType.easeOutElastic: return MathF.Pow(2f, -10f * t) * MathF.Sin((t * 10f - 0.75f) * c4) + 1f;
-            case LeanTweenType.easeInOutElastic:
-                return t < 0.5f ? -(MathF.Pow(2f, 20f * t - 10f) * MathF.Sin((20f * t - 11.125f) * c5)) / 2f
-                                : MathF.Pow(2f, -20f * t + 10f) * MathF.Sin((20f * t - 11.125f) * c5) / 2f + 1f;
-            default: return t; // linear, and the kinds this replacement does not model
+            default: return t; // linear
         }
     }
 
-    private static float PowIn(float t, int n) { return MathF.Pow(t, n); }
     private static float PowOut(float t, int n) { return 1f - MathF.Pow(1f - t, n); }
     private static float PowInOut(float t, int n)
     {

@@ -4,7 +4,7 @@
 using System;
 
 public class iOSHapticFeedback {
-    public enum iOSFeedbackType { SelectionChange, ImpactLight, ImpactMedium, ImpactHeavy, Success, Warning, Failure, None }
+    public enum iOSFeedbackType { ImpactLight, Success }
 
     public static iOSHapticFeedback Instance { get; } = new iOSHapticFeedback();
 
@@ -26,8 +26,6 @@ public static class PreciseLocale {
         var (lang, region) = Parts();
         return region == "" ? lang : lang + "_" + region;
     }
-
-    public static string GetRegion() => Parts().region;
 
     static (string lang, string region) Parts() {
         string locale = Environment.GetEnvironmentVariable("LC_ALL");

@@ -56,8 +56,6 @@ namespace UnityEngine.Purchasing.Security {
         public DateTime originalPurchaseDate { get; set; }
         public DateTime cancellationDate { get; set; }
         public DateTime subscriptionExpirationDate { get; set; }
-
-        public override string ToString() => "AppleInAppPurchaseReceipt " + productID + " " + transactionID;
     }
 
     public enum GooglePlayPurchaseState { Purchased, Cancelled, Refunded }
@@ -69,20 +67,7 @@ namespace UnityEngine.Purchasing.Security {
         public string purchaseToken { get; set; }
         public DateTime purchaseDate { get; set; }
         public GooglePlayPurchaseState purchaseState { get; set; }
-
-        // The unified receipt JSON Billing decodes: {"Store", "Payload"}, Payload holding {"json", "signature"}.
-        public override string ToString() {
-            string json = JsonSerializer.Serialize(new Dictionary<string, string> {
-                ["packageName"] = packageName, ["productId"] = productID,
-                ["orderId"] = transactionID, ["purchaseToken"] = purchaseToken });
-            string payload = JsonSerializer.Serialize(new Dictionary<string, string> { ["json"] = json, ["signature"] = "" });
-            return JsonSerializer.Serialize(new Dictionary<string, string> {
-                ["Store"] = "GooglePlay", ["TransactionID"] = transactionID, ["Payload"] = payload });
-        }
     }
 
-    public class InvalidReceiptDataException : Exception {
-        public InvalidReceiptDataException() { }
-        public InvalidReceiptDataException(string message) : base(message) { }
-    }
+    public class InvalidReceiptDataException : Exception { }
 }

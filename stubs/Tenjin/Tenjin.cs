@@ -14,14 +14,12 @@ public static class Tenjin {
 
     public static BaseTenjin getInstance(string apiKey) {
         string key = apiKey ?? "";
-        if (!instances.TryGetValue(key, out BaseTenjin instance)) instances[key] = instance = new BaseTenjin(key);
+        if (!instances.TryGetValue(key, out BaseTenjin instance)) instances[key] = instance = new BaseTenjin();
         return instance;
     }
 }
 
 public class BaseTenjin {
-    public string ApiKey { get; }
-    internal BaseTenjin(string apiKey) { ApiKey = apiKey; }
 
     public void Transaction(string productId, string currencyCode, int quantity, double unitPrice,
         string transactionId, string receipt, string signature) {

@@ -6,14 +6,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public class AndroidJavaObject : IDisposable
+public class AndroidJavaObject
 {
     readonly string className;
     string action, type, uri;
     readonly Dictionary<string, object> extras = new();
 
     public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-    public void Dispose() { }
     public override string ToString() => uri ?? className;
 
     // Intent constants and UnityPlayer.currentActivity.

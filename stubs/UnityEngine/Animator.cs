@@ -1,6 +1,5 @@
-// Stand-in for Unity's engine Animator, written for this project. There are no clips: the
-// animator keeps the last trigger and state, and the host declares the animation events the
-// scripts need with AddEvent.
+// Stand-in for Unity's engine Animator, written for this project. There are no clips: the host
+// declares the animation events the scripts need with AddEvent.
 using System;
 using System.Collections.Generic;
 
@@ -8,30 +7,18 @@ namespace UnityEngine;
 
 public class Animator : Behaviour
 {
-    [NonSerialized] public string lastTrigger;
-    [NonSerialized] public string currentState;
     List<(string trigger, float seconds, string message)> events = new();
 
     // Host API: SetTrigger(trigger) or Play(trigger) sends `message` to this object after
     // `seconds` of game time (like an animation event at the end of the clip).
     public void AddEvent(string trigger, float seconds, string message) => events.Add((trigger, seconds, message));
 
-    public void SetTrigger(string name)
-    {
-        lastTrigger = name;
-        Fire(name);
-    }
+    public void SetTrigger(string name) => Fire(name);
 
-    public void ResetTrigger(string name)
-    {
-        if (lastTrigger == name) lastTrigger = null;
-    }
+    // No trigger waits here: SetTrigger fires at once.
+    public void ResetTrigger(string name) { }
 
-    public void Play(string stateName)
-    {
-        currentState = stateName;
-        Fire(stateName);
-    }
+    public void Play(string stateName) => Fire(stateName);
 
     // Events run only for an enabled animator on an active object, and are dropped if that is
     // no longer so when they fall due.

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine attributes, written for this project. They only mark code (the
-// serializer stand-in in Object.cs reads SerializeField; AddComponent reads RequireComponent).
+// serializer stand-in in Object.cs reads SerializeField).
 using System;
 
 namespace UnityEngine;
@@ -17,15 +17,7 @@ public class HeaderAttribute : PropertyAttribute
 public class SpaceAttribute : PropertyAttribute
 {
     public readonly float height;
-    public SpaceAttribute() : this(8f) { }
-    public SpaceAttribute(float height) { this.height = height; }
-}
-
-[AttributeUsage(AttributeTargets.Field)]
-public class TooltipAttribute : PropertyAttribute
-{
-    public readonly string tooltip;
-    public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+    public SpaceAttribute() { height = 8f; }
 }
 
 [AttributeUsage(AttributeTargets.Field)]
@@ -44,10 +36,3 @@ public class SerializeField : Attribute { }
 // Allowed anywhere: the scripts put it on a method.
 [AttributeUsage(AttributeTargets.All)]
 public class ExecuteInEditMode : Attribute { }
-
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-public class RequireComponent : Attribute
-{
-    public Type m_Type0;
-    public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-}

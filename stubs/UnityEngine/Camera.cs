@@ -4,9 +4,7 @@ namespace UnityEngine;
 
 public class Camera : Behaviour
 {
-    public bool orthographic = true;
     public float orthographicSize = 5f;
-    public Color backgroundColor = Color.black;
     public RenderTexture targetTexture;
 
     // The enabled camera on an active scene object tagged "MainCamera".
@@ -25,8 +23,6 @@ public class Camera : Behaviour
     }
 
     public float aspect => (float)Screen.width / Screen.height;
-    public int pixelWidth => Screen.width;
-    public int pixelHeight => Screen.height;
 
     public Vector3 ScreenToWorldPoint(Vector3 v)
     {

@@ -1,8 +1,6 @@
-// Stand-in for Unity's engine Canvas and CanvasGroup, written for this project: they keep
+// Stand-in for Unity's engine CanvasGroup, written for this project: it keeps
 // state only (EngineHost.Click honours a CanvasGroup that is not interactable or blocks no raycasts).
 namespace UnityEngine;
-
-public class Canvas : Behaviour { }
 
 public class CanvasGroup : Behaviour
 {

@@ -36,27 +36,13 @@ public class MonoBehaviour : Behaviour
         foreach (Coroutine c in routines.ToArray())
             if (c.name == methodName) Scheduler.Stop(c);
     }
-    public void StopCoroutine(IEnumerator routine)
-    {
-        foreach (Coroutine c in routines.ToArray())
-            if (c.routine == routine) Scheduler.Stop(c);
-    }
-    public void StopCoroutine(Coroutine routine)
-    {
-        if (routine != null && routine.owner == this) Scheduler.Stop(routine);
-    }
     public void StopAllCoroutines() => Scheduler.StopAll(this);
 
     // Calls a method of this script (public or private, no parameters) after `time` seconds of
     // game time; InvokeRepeating repeats it every `repeatRate` seconds.
     public void Invoke(string methodName, float time) => Scheduler.AddInvoke(this, methodName, time, 0);
     public void InvokeRepeating(string methodName, float time, float repeatRate) => Scheduler.AddInvoke(this, methodName, time, repeatRate);
-    public void CancelInvoke() => Scheduler.CancelInvoke(this, null);
-    public void CancelInvoke(string methodName) => Scheduler.CancelInvoke(this, methodName);
-    public bool IsInvoking() => Scheduler.IsInvoking(this, null);
-    public bool IsInvoking(string methodName) => Scheduler.IsInvoking(this, methodName);
-
-    public static void print(object message) => Debug.Log(message);
+    public void CancelInvoke() => Scheduler.CancelInvoke(this);
 }
 
 public class YieldInstruction { }
@@ -71,7 +57,7 @@ public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 public sealed class Coroutine : YieldInstruction
 {
-    internal enum Wait { NextFrame, Seconds, EndOfFrame, Routine }
+    internal enum Wait { NextFrame, Seconds, EndOfFrame }
     internal readonly MonoBehaviour owner;
     internal readonly IEnumerator routine;
     internal readonly string name;
@@ -79,7 +65,6 @@ public sealed class Coroutine : YieldInstruction
     internal Wait wait;
     internal int frame;
     internal double until;
-    internal Coroutine other;
 
     internal Coroutine(MonoBehaviour owner, IEnumerator routine, string name)
     {
@@ -92,7 +77,6 @@ internal static class Scheduler
     class Timed
     {
         public MonoBehaviour owner;
-        public string name;
         public MethodInfo method;
         public Action action;
         public double due;
@@ -127,22 +111,14 @@ internal static class Scheduler
         try { more = c.routine.MoveNext(); }
         catch (Exception e) { EngineHost.Report(e, "coroutine of " + c.owner.GetType().Name); more = false; }
         if (c.done) return;
-        if (!more) { Stop(c); ResumeWaiters(c); return; }
+        if (!more) { Stop(c); return; }
         c.frame = Time.frameCount;
         switch (c.routine.Current)
         {
             case WaitForSeconds w: c.wait = Coroutine.Wait.Seconds; c.until = Time.timeD + w.seconds; break;
             case WaitForEndOfFrame _: c.wait = Coroutine.Wait.EndOfFrame; endOfFrame.Add(c); break;
-            case Coroutine other: c.wait = Coroutine.Wait.Routine; c.other = other; break;
             default: c.wait = Coroutine.Wait.NextFrame; break;
         }
-    }
-
-    // A routine waiting on one that just ended goes on in the same frame.
-    static void ResumeWaiters(Coroutine ended)
-    {
-        foreach (Coroutine w in running.ToArray())
-            if (!w.done && w.wait == Coroutine.Wait.Routine && w.other == ended && !OwnerGone(w)) Step(w);
     }
 
     internal static void Stop(Coroutine c)
@@ -162,7 +138,7 @@ internal static class Scheduler
         return false;
     }
 
-    // After Update: routines waiting a frame, for their seconds, or for another routine.
+    // After Update: routines waiting a frame or for their seconds.
     internal static void ResumeFrame()
     {
         foreach (Coroutine c in running.ToArray())
@@ -172,7 +148,6 @@ internal static class Scheduler
             {
                 Coroutine.Wait.NextFrame => Time.frameCount > c.frame,
                 Coroutine.Wait.Seconds => Time.frameCount > c.frame && Time.timeD >= c.until - Epsilon,
-                Coroutine.Wait.Routine => c.other == null || c.other.done,
                 _ => false,
             };
             if (ready) Step(c);
@@ -192,28 +167,21 @@ internal static class Scheduler
     internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
     {
         MethodInfo m = EngineHost.FindMethod(owner.GetType(), name, null, out object[] args);
-        if (m == null || args.Length != 0)
+        if (m == null)
         {
             Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + name + " couldn't be called.");
             return;
         }
-        timed.Add(new Timed { owner = owner, name = name, method = m, due = Time.timeD + time, repeat = repeat });
+        timed.Add(new Timed { owner = owner, method = m, due = Time.timeD + time, repeat = repeat });
     }
 
     internal static void Schedule(float delay, Action action) =>
         timed.Add(new Timed { action = action, due = Time.timeD + delay });
 
-    internal static void CancelInvoke(MonoBehaviour owner, string name)
+    internal static void CancelInvoke(MonoBehaviour owner)
     {
         foreach (Timed t in timed)
-            if (t.owner == owner && (name == null || t.name == name)) t.cancelled = true;
-    }
-
-    internal static bool IsInvoking(MonoBehaviour owner, string name)
-    {
-        foreach (Timed t in timed)
-            if (!t.cancelled && t.owner == owner && (name == null || t.name == name)) return true;
-        return false;
+            if (t.owner == owner) t.cancelled = true;
     }
 
     // Due Invoke/InvokeRepeating calls and scheduled host events, earliest first, each at most

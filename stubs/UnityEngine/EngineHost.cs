@@ -22,7 +22,6 @@ public static class EngineHost
     public static string ApplicationIdentifier = "com.example.arcade";
 
     public static bool SceneLoaded { get; private set; }
-    public static bool PointerHeld => Input.hostHeld;
     // Exceptions thrown by scripts the engine called (they are logged and play goes on, as in Unity).
     public static readonly List<Exception> Errors = new();
 
@@ -215,7 +214,7 @@ public static class EngineHost
     {
         if (b.live) { b.live = false; Send(b, "OnDisable"); }
         Scheduler.StopAll(b);
-        Scheduler.CancelInvoke(b, null);
+        Scheduler.CancelInvoke(b);
         if (b.awoken && SceneLoaded && b.go.InScene) Send(b, "OnDestroy");
     }
 

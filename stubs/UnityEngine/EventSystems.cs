@@ -6,10 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems;
 
-public class UIBehaviour : MonoBehaviour
-{
-    public virtual bool IsActive() => isActiveAndEnabled;
-}
+public class UIBehaviour : MonoBehaviour { }
 
 public class EventSystem : UIBehaviour
 {

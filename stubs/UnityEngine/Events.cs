@@ -16,9 +16,6 @@ public class UnityEvent : UnityEventBase
     readonly List<UnityAction> listeners = new();
 
     public void AddListener(UnityAction call) => listeners.Add(call);
-    public void RemoveListener(UnityAction call) => listeners.Remove(call);
-    public void RemoveAllListeners() => listeners.Clear();
-    public int listenerCount => listeners.Count;
 
     // Calls the listeners in the order they were added.
     public void Invoke()

@@ -12,7 +12,6 @@ public sealed class GameObject : Object
     [NonSerialized] internal bool active = true, prefab;
     [NonSerialized] internal readonly int world = EngineHost.world;
     [NonSerialized] string m_Tag = "Untagged";
-    public int layer;
 
     public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, false) { }
@@ -34,7 +33,6 @@ public sealed class GameObject : Object
     public GameObject gameObject => this;
     public Transform transform => (Transform)components[0];
     public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
-    public bool CompareTag(string t) => m_Tag == t;
 
     // In the current world, not a prefab and not destroyed.
     internal bool InScene => !prefab && !destroyed && world == EngineHost.world;
@@ -65,8 +63,6 @@ public sealed class GameObject : Object
     {
         if (type == typeof(Transform)) return transform;
         if (type == typeof(RectTransform)) return transform as RectTransform ?? transform.ReplaceWithRect();
-        foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-            if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
         var c = (Component)Activator.CreateInstance(type, true);
         c.go = this;
         components.Add(c);
@@ -116,29 +112,6 @@ public sealed class GameObject : Object
         foreach (Component c in components)
             if (c is T t) list.Add(t);
         return list.ToArray();
-    }
-
-    public T GetComponentInChildren<T>(bool includeInactive = false)
-    {
-        T[] all = GetComponentsInChildren<T>(includeInactive);
-        return all.Length > 0 ? all[0] : default;
-    }
-
-    // Depth first, this object first; inactive objects only when asked.
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-    {
-        var list = new List<T>();
-        Collect(this, list, includeInactive);
-        return list.ToArray();
-    }
-
-    static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
-    {
-        if (!includeInactive && !go.activeInHierarchy) return;
-        foreach (Component c in go.components)
-            if (c is T t) list.Add(t);
-        foreach (Transform child in go.transform.children)
-            Collect(child.go, list, includeInactive);
     }
 
     // First active scene object with this name, in creation order.

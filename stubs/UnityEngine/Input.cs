@@ -13,18 +13,15 @@ public static class Input
     static Vector2 pointer;
     static bool held, down, up;
     static Collider2D pressed;
-    internal static bool hostHeld;
 
     public static Vector3 mousePosition => new Vector3(pointer.x, pointer.y, 0);
     public static bool GetMouseButtonDown(int button) => button == 0 && down;
     public static bool GetMouseButton(int button) => button == 0 && held;
     public static bool GetMouseButtonUp(int button) => button == 0 && up;
-    public static bool mousePresent => true;
-    public static int touchCount => 0;
 
-    internal static void PointerDown(Vector2 screen) { hostHeld = true; queue.Enqueue((Kind.Down, screen)); }
+    internal static void PointerDown(Vector2 screen) => queue.Enqueue((Kind.Down, screen));
     internal static void PointerMove(Vector2 screen) => queue.Enqueue((Kind.Move, screen));
-    internal static void PointerUp() { hostHeld = false; queue.Enqueue((Kind.Up, default)); }
+    internal static void PointerUp() => queue.Enqueue((Kind.Up, default));
 
     // Applies queued moves up to the next press or release (that one included).
     internal static void BeginFrame()
@@ -58,7 +55,7 @@ public static class Input
     {
         queue.Clear();
         pointer = Vector2.zero;
-        held = down = up = hostHeld = false;
+        held = down = up = false;
         pressed = null;
     }
 }

@@ -16,7 +16,6 @@ public class Object
     [NonSerialized] int instanceId = ++nextInstanceId;
 
     public virtual string name { get => objectName; set => objectName = value; }
-    public int GetInstanceID() => instanceId;
     public override string ToString() => name + " (" + GetType().FullName + ")";
 
     // A destroyed object compares equal to null, as in Unity.
@@ -102,7 +101,6 @@ public class Object
     {
         var go = new GameObject(src.name, src.transform is RectTransform);
         go.tag = src.tag;
-        go.layer = src.layer;
         go.active = src.active;
         map[src] = go;
         map[src.transform] = go.transform;
@@ -209,17 +207,13 @@ public class Component : Object
     public Transform transform => go?.transform;
     public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
     public string tag { get => go.tag; set => go.tag = value; }
-    public bool CompareTag(string t) => go.CompareTag(t);
 
     public T GetComponent<T>() => go.GetComponent<T>();
     public Component GetComponent(Type type) => go.GetComponent(type);
     public T[] GetComponents<T>() => go.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
     public void SendMessage(string methodName) => go.SendMessage(methodName);
     public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-    public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
 }
 
 public class Behaviour : Component
@@ -237,5 +231,4 @@ public class Behaviour : Component
             if (this is MonoBehaviour mb) EngineHost.Sync(mb);
         }
     }
-    public bool isActiveAndEnabled => m_Enabled && go != null && go.activeInHierarchy;
 }

@@ -2,18 +2,15 @@
 // project: only point tests against axis-aligned collider areas, no simulation.
 namespace UnityEngine;
 
-// A box centred on the transform (plus offset), size scaled by the absolute world scale;
+// A box centred on the transform, size scaled by the absolute world scale;
 // rotation is ignored.
 public class Collider2D : Behaviour
 {
     public Vector2 size = new Vector2(1, 1);
-    public Vector2 offset;
 
-    internal Vector3 Center => transform.TransformPoint(offset);
-
-    public virtual bool OverlapPoint(Vector2 point)
+    internal bool OverlapPoint(Vector2 point)
     {
-        Vector3 c = Center, s = transform.lossyScale;
+        Vector3 c = transform.position, s = transform.lossyScale;
         return Mathf.Abs(point.x - c.x) <= size.x * Mathf.Abs(s.x) / 2f
             && Mathf.Abs(point.y - c.y) <= size.y * Mathf.Abs(s.y) / 2f;
     }
@@ -21,25 +18,9 @@ public class Collider2D : Behaviour
 
 public class BoxCollider2D : Collider2D { }
 
-public class CircleCollider2D : Collider2D
-{
-    public float radius = 0.5f;
-
-    public override bool OverlapPoint(Vector2 point)
-    {
-        Vector3 s = transform.lossyScale;
-        float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
-        return ((Vector2)Center - point).sqrMagnitude <= r * r;
-    }
-}
-
 public struct RaycastHit2D
 {
     public Collider2D collider;
-    public Vector2 point;
-    public float distance;
-    public Transform transform => collider != null ? collider.transform : null;
-    public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 }
 
 public static class Physics2D
@@ -48,7 +29,7 @@ public static class Physics2D
     public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
     {
         if (direction != Vector2.zero) Debug.LogWarning("Physics2D.Raycast: only point tests are supported here");
-        return new RaycastHit2D { collider = OverlapPoint(origin), point = origin };
+        return new RaycastHit2D { collider = OverlapPoint(origin) };
     }
 
     // The enabled collider on an active scene object containing the point; the nearest to the

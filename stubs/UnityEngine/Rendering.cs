@@ -9,8 +9,8 @@ using System.Text;
 
 namespace UnityEngine;
 
-public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
+public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+public enum RenderTextureFormat { ARGB32 = 0 }
 
 public class Texture : Object
 {
@@ -46,15 +46,6 @@ public class Texture2D : Texture
         format = textureFormat;
         Allocate(width, height);
     }
-
-    public void SetPixel(int x, int y, Color c)
-    {
-        if (x < 0 || y < 0 || x >= width || y >= height) return;
-        int i = (y * width + x) * 4;
-        pixels[i] = ToByte(c.r); pixels[i + 1] = ToByte(c.g); pixels[i + 2] = ToByte(c.b); pixels[i + 3] = ToByte(c.a);
-    }
-
-    static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
 
     // Copies a block of RenderTexture.active (the screen, blank white, when none is active).
     public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
@@ -162,7 +153,6 @@ public class Material : Object
 public class Renderer : Component
 {
     public bool enabled { get; set; } = true;
-    public int sortingOrder;
     Material m_Material;
     [NonSerialized] bool ownsMaterial;
 
@@ -180,14 +170,12 @@ public class Renderer : Component
         }
         set { m_Material = value; ownsMaterial = true; }
     }
-    public Material sharedMaterial { get => m_Material; set { m_Material = value; ownsMaterial = false; } }
 }
 
 public class SpriteRenderer : Renderer
 {
     public Sprite sprite;
     public Color color = Color.white;
-    public bool flipX, flipY;
 }
 
 public class MeshRenderer : Renderer { }

@@ -9,12 +9,11 @@ public static class Time
 {
     internal const float FrameSeconds = 1f / 60f;
     static float m_TimeScale = 1f;
-    internal static double timeD, unscaledD;
+    internal static double timeD;
 
     public static float deltaTime { get; private set; }
     public static float unscaledDeltaTime { get; private set; }
     public static float time => (float)timeD;
-    public static float unscaledTime => (float)unscaledD;
     public static int frameCount { get; private set; }
     public static float timeScale { get => m_TimeScale; set => m_TimeScale = Math.Max(0f, value); }
 
@@ -23,13 +22,12 @@ public static class Time
         unscaledDeltaTime = FrameSeconds;
         deltaTime = FrameSeconds * m_TimeScale;
         timeD += deltaTime;
-        unscaledD += FrameSeconds;
         frameCount++;
     }
 
     internal static void Reset()
     {
-        timeD = unscaledD = 0;
+        timeD = 0;
         deltaTime = unscaledDeltaTime = 0;
         frameCount = 0;
         m_TimeScale = 1f;
@@ -43,7 +41,6 @@ public static class Application
 {
     // Frames are always 1/60 s here; the value is only kept.
     public static int targetFrameRate { get; set; } = -1;
-    public static bool isEditor => false;
     public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
     public static string identifier => EngineHost.ApplicationIdentifier;
 
@@ -63,20 +60,12 @@ public static class Application
         EngineHost.InternetReachable ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 
     public static void OpenURL(string url) => Console.WriteLine("[url] " + url);
-
-    // The host owns the process; a script asking to quit is only reported.
-    public static void Quit() => Console.WriteLine("[app] quit requested");
 }
 
 public static class Screen
 {
     public static int width => EngineHost.ScreenWidth;
     public static int height => EngineHost.ScreenHeight;
-    public static void SetResolution(int width, int height, bool fullscreen)
-    {
-        EngineHost.ScreenWidth = width;
-        EngineHost.ScreenHeight = height;
-    }
 }
 
 // Unity's ILogger; only the switch the scripts use.
@@ -93,7 +82,6 @@ public static class Debug
     public static void Log(object message) => Write(message);
     public static void LogWarning(object message) => Write(message);
     public static void LogError(object message) => Write(message);
-    public static void LogException(Exception e) => Write(e);
 
     static void Write(object message)
     {

@@ -35,8 +35,6 @@ public class Transform : Component, IEnumerable
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 lossyScale => parentT == null ? m_LocalScale : Vector3.Scale(parentT.lossyScale, m_LocalScale);
 
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 forward => rotation * Vector3.forward;
     // Setting up turns the object about z so its y axis points along the value's x/y.
     public Vector3 up
     {
@@ -58,7 +56,6 @@ public class Transform : Component, IEnumerable
     }
 
     static float Div(float a, float b) => b == 0 ? 0 : a / b;
-    public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
     // Rotations and translations are in the object's own space, as Unity's defaults.
     public void Rotate(Vector3 eulers) => localRotation = m_LocalRotation * Quaternion.Euler(eulers);
@@ -95,17 +92,6 @@ public class Transform : Component, IEnumerable
         newParent.children.Add(this);
     }
 
-    public Transform root
-    {
-        get
-        {
-            Transform t = this;
-            while (t.parentT != null) t = t.parentT;
-            return t;
-        }
-    }
-
-    public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
 
     // A path of child names separated by '/', e.g. "Holder/board/Arrow".
@@ -142,14 +128,11 @@ public class Transform : Component, IEnumerable
     }
 }
 
-// UI transform. anchoredPosition is the local x/y; there is no layout engine, so sizes, pivot,
-// anchors and offsets are kept as plain values.
+// UI transform. anchoredPosition is the local x/y; there is no layout engine, so size and
+// offsets are kept as plain values.
 public class RectTransform : Transform
 {
     public Vector2 sizeDelta = new Vector2(100, 100);
-    public Vector2 pivot = new Vector2(0.5f, 0.5f);
-    public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-    public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
     public Vector2 offsetMin, offsetMax;
 
     public Vector2 anchoredPosition
@@ -157,6 +140,4 @@ public class RectTransform : Transform
         get => new Vector2(localPosition.x, localPosition.y);
         set => localPosition = new Vector3(value.x, value.y, localPosition.z);
     }
-    public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
-    public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 }

@@ -6,12 +6,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI;
 
-public enum CanvasUpdate { Prelayout = 0, Layout = 1, PostLayout = 2, PreRender = 3, LatePreRender = 4, MaxUpdateValue = 5 }
+public enum CanvasUpdate { PostLayout = 2 }
 
 public class Graphic : UIBehaviour
 {
     public Color color = Color.white;
-    public bool raycastTarget = true;
     public RectTransform rectTransform => transform as RectTransform;
 }
 
@@ -24,12 +23,9 @@ public class Text : Graphic
 
 public class Image : Graphic
 {
-    public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-
     public Sprite sprite;
     Sprite m_OverrideSprite;
     float m_FillAmount = 1f;
-    public Type type = Type.Simple;
 
     // Reads back the sprite shown: the override if set, else the sprite.
     public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : sprite; set => m_OverrideSprite = value; }
@@ -39,7 +35,6 @@ public class Image : Graphic
 public class Selectable : UIBehaviour
 {
     public bool interactable = true;
-    public virtual bool IsInteractable() => interactable;
 }
 
 public class Button : Selectable
@@ -50,23 +45,19 @@ public class Button : Selectable
 
 public class Scrollbar : Selectable
 {
-    float m_Value, m_Size = 0.2f;
-    public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
+    float m_Size = 0.2f;
     public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
 }
 
-// Keeps its scrollbars in step with the normalized positions after each frame and rebuild.
-// Positions are plain values: with no layout engine they do not follow the content.
+// Sizes its scrollbar's handle after each frame and rebuild. With no layout engine the
+// scrollbar's value does not follow the content.
 public class ScrollRect : UIBehaviour
 {
     public RectTransform content, viewport;
-    public bool horizontal = true, vertical = true;
     public Vector2 velocity;
     [SerializeField] Scrollbar m_HorizontalScrollbar;
-    float m_Horizontal;
 
     public Scrollbar horizontalScrollbar { get => m_HorizontalScrollbar; set { m_HorizontalScrollbar = value; UpdateScrollbars(); } }
-    public float horizontalNormalizedPosition { get => m_Horizontal; set { m_Horizontal = Mathf.Clamp01(value); UpdateScrollbars(); } }
 
     public void StopMovement() => velocity = Vector2.zero;
 
@@ -82,7 +73,6 @@ public class ScrollRect : UIBehaviour
     {
         if (!m_HorizontalScrollbar) return;
         float view = (viewport != null ? viewport : transform as RectTransform)?.sizeDelta.x ?? 0, all = content?.sizeDelta.x ?? 0;
-        m_HorizontalScrollbar.value = m_Horizontal;
         m_HorizontalScrollbar.size = view > 0 && all > 0 ? view / all : 1f;
     }
 }
