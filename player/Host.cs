@@ -144,11 +144,11 @@ public class Host {
     static readonly string[] paidOnly = { "RemoveAds", "PurchaseCompletedHandler", "RestoreCompletedHandler" };
 
     public void Send(string name, string method, string argument = null) {
-        GameObject target = GameObject.Find(name);
         if (paidOnly.Contains(method)) {
             output.WriteLine("send: " + method + " is left to a completed purchase");
             return;
         }
+        GameObject target = GameObject.Find(name);
         if (target == null) {
             output.WriteLine("send: no active object " + name);
             return;

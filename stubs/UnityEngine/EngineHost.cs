@@ -258,8 +258,8 @@ public static class EngineHost
         {
             ParameterInfo[] ps = m.GetParameters();
             if (ps.Length == 0) { none ??= m; continue; }
-            Type p = ps[0].ParameterType;
             if (arg == null) continue;
+            Type p = ps[0].ParameterType;
             if (p.IsInstanceOfType(arg)) { args = new[] { arg }; return m; }
             if (arg is IConvertible && (p.IsPrimitive || p == typeof(string)))
             {
