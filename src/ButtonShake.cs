@@ -9,6 +9,9 @@ public class ButtonShake : MonoBehaviour
     public float speed = 15f;
     public float magnitude = 4f;
 
+    private Vector3 originalPos;
+    private bool isShaking;
+
     void Start()
     {
        
@@ -21,7 +24,20 @@ public class ButtonShake : MonoBehaviour
     public void PlayShake()
     {
         StopAllCoroutines();
+        ReturnToRest();
         StartCoroutine("Shake");
+    }
+
+    /// <summary>
+    /// Puts back the start position of a shake that was cut short.
+    /// </summary>
+    void ReturnToRest()
+    {
+        if (isShaking)
+        {
+            transform.localPosition = originalPos;
+            isShaking = false;
+        }
     }
 
     void Update()
@@ -40,7 +56,8 @@ public class ButtonShake : MonoBehaviour
         FindObjectOfType<Game>().DisabaleEventSystem(duration);
         float elapsed = 0.0f;
 
-        Vector3 originalPos = transform.localPosition;
+        originalPos = transform.localPosition;
+        isShaking = true;
 
         float randomStart = Random.Range(-1000.0f, 1000.0f);
 
@@ -68,5 +85,6 @@ public class ButtonShake : MonoBehaviour
 
         // Restores the exact start position, since the last noise offset is rarely zero.
         transform.localPosition = originalPos;
+        isShaking = false;
     }
 }

@@ -84,9 +84,8 @@ public class Carrot : MonoBehaviour {
 
 
         if (Input.GetMouseButtonDown(0)) {
-            // Seeded with the raw pixel y while drags use y/300, so the first drag frame can
-            // produce a large jump before the range clamps catch it.
-            y_next = y_prev = Input.mousePosition.y;
+            // Seeded in the same y/300 units the drag uses, so the first drag frame starts at zero.
+            y_next = y_prev = Input.mousePosition.y/300;
 
         }
 

@@ -39,6 +39,8 @@ public class Coin : MonoBehaviour {
     }
 
     public void OnMouseUp() {
+        // A coin already taken stays hidden until HideSelf ends, and is not counted again.
+        if (!rend.enabled) return;
         Take();
         StartCoroutine("HideSelf");
     }

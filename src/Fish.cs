@@ -72,7 +72,7 @@ public class Fish : MonoBehaviour
         else
         {
             LeanTween.move(head, transform.position + invert * Vector3.up * -3f + Vector3.right * -.8f, .15f).setEase(LeanTweenType.easeInCirc).setOnComplete(() => { head.GetComponent<FishHead>().PlayShakeCut();});
-            head.transform.eulerAngles = Vector3.forward * UnityEngine.Random.Range(-20f,10f);
+            head.transform.eulerAngles = Vector3.forward * UnityEngine.Random.Range(-20f, -10f);
         }
         // The slice y sits at the cut line, 1.5 below the moved body, or above it for type 3.
         if(parentRoll != null) parentRoll.SliceAndParticles(transform.position.y - invert * 1.5f, 1);
@@ -93,6 +93,7 @@ public class Fish : MonoBehaviour
         tail.transform.position = transform.position + invert * Vector3.up * 2.5f;
         tail.transform.eulerAngles = Vector3.forward * UnityEngine.Random.Range(-15f, 15f);
         if(parentRoll != null) parentRoll.SliceAndParticles(transform.position.y + invert * 1.5f, 1);
+        blood.transform.position = board.transform.position;
         LeanTween.alpha(blood, 1f, 0.05f);
         LeanTween.alpha(blood, 0f, 3f).setDelay(.1f);
         fishUI.Hide();

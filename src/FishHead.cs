@@ -10,6 +10,9 @@ public class FishHead : MonoBehaviour
     public float speed = 1.0f;
     public float magnitude = 0.1f;
 
+    private Vector3 originalPos;
+    private bool isShaking;
+
     void Awake()
     {
     }
@@ -21,6 +24,7 @@ public class FishHead : MonoBehaviour
         speed = 1f;
         // Any running shake is stopped so two shakes never fight over the position.
         StopAllCoroutines();
+        ReturnToRest();
         if(hideSelf == true)
         {
             gameObject.SetActive(false);
@@ -37,6 +41,7 @@ public class FishHead : MonoBehaviour
         duration = .6f;
         speed = 9f;
         StopAllCoroutines();
+        ReturnToRest();
         if(hideSelf == true)
         {
             gameObject.SetActive(false);
@@ -53,6 +58,7 @@ public class FishHead : MonoBehaviour
         duration = .2f;
         speed = 8f;
         StopAllCoroutines();
+        ReturnToRest();
         if(hideSelf == true)
         {
             gameObject.SetActive(false);
@@ -60,6 +66,18 @@ public class FishHead : MonoBehaviour
         else
         {
             StartCoroutine("Shake");
+        }
+    }
+
+    /// <summary>
+    /// Puts back the start position of a shake that was cut short.
+    /// </summary>
+    void ReturnToRest()
+    {
+        if (isShaking)
+        {
+            transform.localPosition = originalPos;
+            isShaking = false;
         }
     }
 
@@ -76,13 +94,13 @@ public class FishHead : MonoBehaviour
     {
         float elapsed = 0.0f;
 
-        Vector3 originalPos = transform.localPosition;
+        originalPos = transform.localPosition;
+        isShaking = true;
         // A random noise offset makes each head shake differently.
         float randomStart = UnityEngine.Random.Range(-1000.0f, 1000.0f);
 
-        // The loop ends 0.2 s before duration. With duration 0.2 the loop body does not run at
-        // all.
-        while (elapsed < duration - 0.2f)
+        // The loop runs the whole duration, so the damper reaches 0 and the head ends at rest.
+        while (elapsed < duration)
         {
             elapsed += Time.deltaTime;
 
@@ -111,5 +129,6 @@ public class FishHead : MonoBehaviour
 
             yield return null;
         }
+        isShaking = false;
     }
 }

@@ -69,6 +69,7 @@ public class HeyzapController : MonoBehaviour {
                 if (!eventSystem.activeSelf) {
                     eventSystem.SetActive(true);
                 }
+                AudioListener.pause = false;
             }
             if (adState.Equals("show")) {
                 Debug.Log("Show " + adTag + " tag");
@@ -88,6 +89,7 @@ public class HeyzapController : MonoBehaviour {
                 Debug.Log("Failed " + adTag + " tag");
                 Time.timeScale = 1;
                 eventSystem.SetActive(true);
+                AudioListener.pause = false;
             }
             if (adState.Equals("audio_starting")) {
                 Debug.Log("Start Audio " + adTag + " tag");

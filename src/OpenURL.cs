@@ -33,7 +33,11 @@ public class OpenURL : MonoBehaviour {
 	}
 
 	public void OpenRateApp(){
-		Application.OpenURL("market://details?id=" + Application.identifier);
+		if (Application.platform == RuntimePlatform.IPhonePlayer) {
+			Application.OpenURL("itms-apps://itunes.apple.com/app/id" + iOSAppID);
+		} else {
+			Application.OpenURL("market://details?id=" + Application.identifier);
+		}
 
 		// The flag is set whether or not the store actually opened.
 		SaveLoad.savedGame.rated = true;

@@ -8,6 +8,9 @@ public class PotatoPeel : MonoBehaviour {
     public float speed = 1.0f;
     public float magnitude = .1f;
 
+    private Vector3 originalPos;
+    private bool isShaking;
+
     void Awake()
     {
 
@@ -22,6 +25,7 @@ public class PotatoPeel : MonoBehaviour {
         duration = .5f;
         speed = 1f;
         StopAllCoroutines();
+        ReturnToRest();
         if (hideSelf)
         {
             gameObject.SetActive(false);
@@ -39,12 +43,25 @@ public class PotatoPeel : MonoBehaviour {
         duration = .6f;
         speed = 9f;
         StopAllCoroutines();
+        ReturnToRest();
         if (hideSelf)
         {
             gameObject.SetActive(false);
         }
         else
             StartCoroutine("Shake");
+    }
+
+    /// <summary>
+    /// Puts back the start position of a shake that was cut short.
+    /// </summary>
+    void ReturnToRest()
+    {
+        if (isShaking)
+        {
+            transform.localPosition = originalPos;
+            isShaking = false;
+        }
     }
 
     void Update()
@@ -60,11 +77,12 @@ public class PotatoPeel : MonoBehaviour {
     {
         Debug.Log(">> Shaking " + this.gameObject.name);
         float elapsed = 0.0f;
-        Vector3 originalPos = transform.localPosition;
+        originalPos = transform.localPosition;
+        isShaking = true;
         float randomStart = Random.Range(-1000.0f, 1000.0f);
 
-        // The loop stops 0.2 s before duration, so the default shake lasts about 0.3 s.
-        while (elapsed < duration - 0.2f)
+        // The loop runs the whole duration, so the damper reaches 0 and the peel ends at rest.
+        while (elapsed < duration)
         {
             elapsed += Time.deltaTime;
             float percentComplete = elapsed / duration;
@@ -94,5 +112,6 @@ public class PotatoPeel : MonoBehaviour {
             transform.position = new Vector3(x + originalPos.x, y + originalPos.y, originalPos.z);
             yield return null;
         }
+        isShaking = false;
     }
 }

@@ -52,10 +52,11 @@ public static class SaveLoad
         {
             BinaryFormatter binaryFormatter = new BinaryFormatter();
             binaryFormatter.Binder = new GameStateBinder();
-            FileStream fileStream = File.Open(Application.persistentDataPath + "/savedGames1.gd", FileMode.Open);
-            // savedGame is replaced only when deserializing and the cast both succeed.
-            SaveLoad.savedGame = ((GameState)binaryFormatter.Deserialize(fileStream));
-            fileStream.Close();
+            using (FileStream fileStream = File.Open(Application.persistentDataPath + "/savedGames1.gd", FileMode.Open))
+            {
+                // savedGame is replaced only when deserializing and the cast both succeed.
+                SaveLoad.savedGame = ((GameState)binaryFormatter.Deserialize(fileStream));
+            }
         }
         else
         {

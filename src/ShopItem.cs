@@ -136,12 +136,12 @@ public class ShopItem : MonoBehaviour {
 			SaveLoad.savedGame.handsStatuses[index] = 1;
 		else if (type == 1)
 			SaveLoad.savedGame.rollsStatuses[index] = 1;
-		float y = lockImage.transform.position.x;
+		float y = lockImage.transform.position.y;
 		splash.transform.position = lockImage.transform.position;
 		splash.GetComponent<Animator>().SetTrigger("Splash");
 		// The lock drops 15 to 20 units over 0.5 s.
 		LeanTween.moveY(lockImage, y + UnityEngine.Random.Range(-15f, -20f), 0.5f).setEase(LeanTweenType.easeInBack).setDelay(0);
-		LeanTween.moveX(lockImage, y + UnityEngine.Random.Range(2f, 3f), 0.5f).setDelay(0);
+		LeanTween.moveX(lockImage, lockImage.transform.position.x + UnityEngine.Random.Range(2f, 3f), 0.5f).setDelay(0);
 		Choose(true);
 	}
 

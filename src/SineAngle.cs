@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Rocks the object's local Z angle back and forth. Magnitude and period each get one random offset
 /// at Start, so several copies swing out of step. With the defaults the swing lands between 3 and 7
-/// degrees.
+/// degrees. The period offset is never negative, so the period never shrinks to zero.
 /// </summary>
 public class SineAngle : MonoBehaviour {
     AnimationCurve curve_ang;
@@ -20,7 +20,7 @@ public class SineAngle : MonoBehaviour {
     public bool isWorking = true;
 
     void Start() {
-        curve_ang = SetUpCurve(_magnitude_ang + UnityEngine.Random.Range(-_magnitude_random_ang, _magnitude_random_ang), _period_ang + UnityEngine.Random.Range(-_period_random_ang, _period_random_ang)); //Angle
+        curve_ang = SetUpCurve(_magnitude_ang + UnityEngine.Random.Range(-_magnitude_random_ang, _magnitude_random_ang), _period_ang + UnityEngine.Random.Range(0f, _period_random_ang)); //Angle
     }
     void Update() {
         if (isWorking) {

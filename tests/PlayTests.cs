@@ -149,11 +149,34 @@ public class PlayTests {
     }
 
     [Fact]
+    public void CutHeadStaysPutThroughQuickCutsOfTheNextRoll() {
+        using (Session s = Run()) {
+            s.SetRound(7);
+            TapFishWhen(s, y => y > -2.4f && y < -1f);
+            s.Host.Wait(2f);
+            GameObject head = s.Scene.game.roll1.fish.headsPool.pool.Single(h => h.activeSelf);
+            Vector3 rest = head.transform.position;
+            s.SetRound(3);
+            for (int i = 0; i < 3; i++) {
+                s.Host.Tap();
+                s.Host.Wait(0.1f);
+            }
+            s.Host.Wait(1f);
+            Assert.True(head.activeSelf);
+            Assert.Equal(rest, head.transform.position);
+        }
+    }
+
+    [Fact]
     public void GratingUpAndDownWinsTheCarrot() {
         using (Session s = Run()) {
             s.SetRound(8);
             Carrot carrot = s.Game.roll.carrot;
             float start = carrot.carrotImageTransform.position.y;
+            // A first stroke downwards grates at once.
+            s.Host.Drag(-300);
+            Assert.True(carrot.carrotImageTransform.position.y < start - 0.2f);
+            start = carrot.carrotImageTransform.position.y;
             s.Host.Drag(600, -600);
             Assert.True(carrot.carrotImageTransform.position.y < start - 0.5f);
             Assert.Equal(0, s.Game.currentScore);

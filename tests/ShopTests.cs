@@ -126,7 +126,9 @@ public class ShopTests {
             s.Host.Wait(0.3f);
             Assert.NotEqual(rest, video.localPosition);
             Assert.False(s.Host.Press("HandItem7"));
-            s.Host.Wait(1.3f);
+            // A shake started during another still ends at the rest position.
+            s.Host.Send("ShopVideoButton", "PlayShake");
+            s.Host.Wait(1.6f);
             Assert.Equal(rest, video.localPosition);
             Assert.True(s.Scene.eventSystem.activeSelf);
             Assert.Equal(0, SaveLoad.savedGame.handsStatuses[7]);

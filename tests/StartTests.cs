@@ -126,6 +126,28 @@ public class StartTests {
         }
     }
 
+    [Fact]
+    public void MenuLogoRocksSmoothlyWhateverPeriodItDraws() {
+        using (Session s = new Session(Session.OpenedToday()).AtMenu()) {
+            Transform logo = GameObject.Find("Logo").transform;
+            // Seed 39 draws the period's offset that once left it at 0.02 s.
+            UnityEngine.Random.InitState(39);
+            logo.gameObject.SendMessage("Start");
+            EngineHost.Frame();
+            float Angle() => logo.localEulerAngles.z > 180 ? logo.localEulerAngles.z - 360 : logo.localEulerAngles.z;
+            float previous = Angle(), low = previous, high = previous, step = 0;
+            for (int frame = 0; frame < 180; frame++) {
+                EngineHost.Frame();
+                step = Mathf.Max(step, Mathf.Abs(Angle() - previous));
+                previous = Angle();
+                low = Mathf.Min(low, previous);
+                high = Mathf.Max(high, previous);
+            }
+            Assert.True(step < 1f);
+            Assert.True(low < -3f && high > 3f);
+        }
+    }
+
     [Theory]
     [InlineData("ru_RU.UTF-8", "ru", "РЕКОРД ", "НОВЫЙ РЕКОРД", "ПРОДОЛЖИТЬ?", "ОЧКИ")]
     [InlineData("fr_FR.UTF-8", "fr", "RECORD ", "NOUVEAU RECORD", "CONTINUER ?", "SCORE")]
