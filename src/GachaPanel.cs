@@ -46,8 +46,8 @@ public class GachaPanel : MonoBehaviour {
 	public void Awake() {
 		// Coins are pooled once here and moved rather than created per reward.
 		for (int i = 0; i < 15; i++) {
-			GameObject coindd = Instantiate(coinPrefab);
-			coins.Add(coindd);
+			GameObject coin = Instantiate(coinPrefab);
+			coins.Add(coin);
 		}
 		HideStuff();
 		whitePanel.alpha = 0f;
@@ -67,9 +67,9 @@ public class GachaPanel : MonoBehaviour {
 		giftBox.SetActive(true);
 		giftBoxAnimator.SetTrigger("Show");
 
-		foreach (GameObject gdd in coins) {
+		foreach (GameObject coin in coins) {
 			// Coins are parked far off screen until ShowCoins pulls them to the centre.
-			gdd.transform.position = Vector3.right * 1000f;
+			coin.transform.position = Vector3.right * 1000f;
 		}
 	}
 
@@ -121,9 +121,9 @@ public class GachaPanel : MonoBehaviour {
 
 	public void ShowCoins(int howMany)
 	{
-		foreach (GameObject gdd in coins) {
-			gdd.transform.position = Vector3.zero;
-			LeanTween.move(gdd, UnityEngine.Random.insideUnitSphere * 2f, 0.1f)
+		foreach (GameObject coin in coins) {
+			coin.transform.position = Vector3.zero;
+			LeanTween.move(coin, UnityEngine.Random.insideUnitSphere * 2f, 0.1f)
 				.setEase(LeanTweenType.easeOutQuad);
 		}
 
@@ -262,9 +262,9 @@ public class GachaPanel : MonoBehaviour {
 		}
 		else
 		{
-			Roll[] rollz = FindObjectsOfType<Roll>();
-			foreach (Roll rollzz in rollz) {
-				rollzz.Style = chosenId;
+			Roll[] rolls = FindObjectsOfType<Roll>();
+			foreach (Roll roll in rolls) {
+				roll.Style = chosenId;
 			}
 			SaveLoad.savedGame.rollsStatuses[SaveLoad.savedGame.rollStyle] = 1;
 			SaveLoad.savedGame.rollsStatuses[chosenId] = 2;
@@ -331,12 +331,12 @@ public class GachaPanel : MonoBehaviour {
 				gachaPlayButton.SetActive(true);
 		});
 
-		var gg = gachaGuyAnimator.GetComponent<RectTransform>();
+		var guyRect = gachaGuyAnimator.GetComponent<RectTransform>();
 
-		LeanTween.moveY(gg, gg.anchoredPosition.y - 800f, 0.2f)
+		LeanTween.moveY(guyRect, guyRect.anchoredPosition.y - 800f, 0.2f)
 			.setOnComplete(()=> {
 
-				LeanTween.moveY(gg, gg.anchoredPosition.y + 800f, 0.2f);
+				LeanTween.moveY(guyRect, guyRect.anchoredPosition.y + 800f, 0.2f);
 
 				gachaGuyAnimator.SetTrigger("Play");
 		});

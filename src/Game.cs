@@ -266,31 +266,31 @@ public class Game : MonoBehaviour {
         tutorial.ShowTutorial(roll.Type);
         Debug.Log("Current roll type " + roll.Type);
         roll.transform.position = new Vector3(board.transform.position.x, roll.transform.position.y, roll.transform.position.z);
-        float yy = board.transform.transform.position.y;
+        float boardY = board.transform.position.y;
         // On the first round or after a continue the board may not be in place yet, so its resting
         // height 0.5 is used.
         if (currentScore == 0 || isWasContinue) {
-            yy = 0.5f;
+            boardY = 0.5f;
         }
-        float yy1 = yy + 0.4f;
+        float rollY = boardY + 0.4f;
         if (roll.Type > 0 && roll.Type < 6) {
-            Debug.Log("Board position Y " + yy);
+            Debug.Log("Board position Y " + boardY);
             // Plain rolls sit lower the longer they are; type n is offset by n/2 pieces. Example:
-            // type 4 with pieceSize 0.2 drops to yy - 0.3 - 0.4.
-            yy1 = yy - 0.3f - roll.pieceSize * (roll.Type / 2f);
+            // type 4 with pieceSize 0.2 drops to boardY - 0.3 - 0.4.
+            rollY = boardY - 0.3f - roll.pieceSize * (roll.Type / 2f);
         } else if (roll.Type == 8) {
-            yy1 -= 0.3f;
+            rollY -= 0.3f;
         } else if (roll.Type == 9) {
-            yy1 -= 1.5f;
+            rollY -= 1.5f;
         }
         // Input opens only once the roll has landed, so taps during the drop are ignored.
-        LeanTween.moveY(roll.gameObject, yy1, 0.3f).setEase(LeanTweenType.easeOutBounce).setOnComplete(()=> {
+        LeanTween.moveY(roll.gameObject, rollY, 0.3f).setEase(LeanTweenType.easeOutBounce).setOnComplete(()=> {
             isPlaying = true;
         });
         if (roll.Type == 7) {
             roll.fish.fishUI.transform.position =
                 new Vector3(board.transform.position.x + 0.9f, roll.transform.position.y, roll.transform.position.z + 0);
-            LeanTween.moveY(roll.fish.fishUI.gameObject, yy1, 0.5f).setEase(LeanTweenType.easeOutBounce).setDelay(0.2f)
+            LeanTween.moveY(roll.fish.fishUI.gameObject, rollY, 0.5f).setEase(LeanTweenType.easeOutBounce).setDelay(0.2f)
                 .setOnComplete(() => {
                     roll.fish.fishUI.GetComponent<FishUI>().Play();
                 });
@@ -302,7 +302,7 @@ public class Game : MonoBehaviour {
             // then reparented on completion.
             roll.carrot.grater.parent = null;
             roll.carrot.grater.transform.position = new Vector3(board.transform.position.x, roll.transform.position.y, roll.transform.position.z);
-            LeanTween.moveY(roll.carrot.grater.gameObject, yy1+0.3f, 0.4f).setEase(LeanTweenType.easeOutBounce).setOnComplete(() => {
+            LeanTween.moveY(roll.carrot.grater.gameObject, rollY+0.3f, 0.4f).setEase(LeanTweenType.easeOutBounce).setOnComplete(() => {
                 roll.carrot.grater.parent = roll.transform;
             });
         }
@@ -310,11 +310,11 @@ public class Game : MonoBehaviour {
             roll.toaster.toast1.transform.position = new Vector3(board.transform.position.x, roll.toaster.toast1.transform.position.y
                 , roll.toaster.toast1.transform.position.z);
             // The first toast rests 0.33 above the second.
-            LeanTween.moveY(roll.toaster.toast1.gameObject, yy1 + 1.6f + 0.33f, 0.4f).setEase(LeanTweenType.easeOutBounce).setOnComplete(() => {
+            LeanTween.moveY(roll.toaster.toast1.gameObject, rollY + 1.6f + 0.33f, 0.4f).setEase(LeanTweenType.easeOutBounce).setOnComplete(() => {
             });
             roll.toaster.toast2.transform.position = new Vector3(board.transform.position.x, roll.toaster.toast2.transform.position.y
                 , roll.toaster.toast2.transform.position.z);
-            LeanTween.moveY(roll.toaster.toast2.gameObject, yy1 + 1.6f, 0.4f).setEase(LeanTweenType.easeOutBounce).setOnComplete(() => {
+            LeanTween.moveY(roll.toaster.toast2.gameObject, rollY + 1.6f, 0.4f).setEase(LeanTweenType.easeOutBounce).setOnComplete(() => {
             });
         }
     }
@@ -752,9 +752,9 @@ public class Game : MonoBehaviour {
     }
 
     void returnReturnables() {
-        Returnable[] r = FindObjectsOfType<Returnable>();
-        foreach (Returnable k in r) {
-            k.Return();
+        Returnable[] returnables = FindObjectsOfType<Returnable>();
+        foreach (Returnable returnable in returnables) {
+            returnable.Return();
         }
     }
 

@@ -25,13 +25,13 @@ public class NativeShare : MonoBehaviour
 
 	public void ShareScreenshotWithText(string text)
 	{
-		StartCoroutine(ScreensotFromScreenshotCamera(text));
+		StartCoroutine(ScreenshotFromScreenshotCamera(text));
 		// This runs after the coroutine has paused at its first yield, so the new score is in
 		// place before the capture.
 		scoreText.text = "<color=#511F00FF>SCORE:</color> <color=#DB5400FF>" + SaveLoad.savedGame.lastScore + "</color>";
 	}
 
-	private IEnumerator ScreensotFromScreenshotCamera(string _text2)
+	private IEnumerator ScreenshotFromScreenshotCamera(string _text)
 	{
 		// Waiting for end of frame lets this frame finish rendering, so the score text set after
 		// this coroutine starts is already drawn when the capture happens.
@@ -76,7 +76,7 @@ public class NativeShare : MonoBehaviour
 		RenderTexture.active = null;
 
 		// The share intent opens after a short pause, once the PNG is already written to disk.
-		StartCoroutine(DelayedShare(0.2f, _text2, screenShotPath));
+		StartCoroutine(DelayedShare(0.2f, _text, screenShotPath));
 		
 		//HIDE CAMERA
 		ScreenshotCamera.enabled = false;

@@ -22,15 +22,15 @@ public class TentacleView : MonoBehaviour {
 
     /// <summary>
     /// Picks uniformly among indices whose status is 1. At least one must be 1: an empty list makes
-    /// slist[0] throw.
+    /// unlockedStyles[0] throw.
     /// </summary>
     public void SetRandomStyle() {
-        List<int> slist = new List<int>();
+        List<int> unlockedStyles = new List<int>();
         for (int i = 0; i < SaveLoad.savedGame.handsStatuses.Length; i++) {
             if (SaveLoad.savedGame.handsStatuses[i] == 1) {
-                slist.Add(i);
+                unlockedStyles.Add(i);
             }
         }
-        SetStyle(slist[Random.Range(0, slist.Count)]);
+        SetStyle(unlockedStyles[Random.Range(0, unlockedStyles.Count)]);
     }
 }
