@@ -107,9 +107,9 @@ public class Roll : MonoBehaviour {
 	                    rollControllers[i].gameObject.SetActive(true);
 	                }
 	            }
-	            foreach (GameObject current in this.pieces)
+	            foreach (GameObject piece in this.pieces)
 	            {
-	                current.GetComponent <RollPiece>().SetStyle(this.Style);
+	                piece.GetComponent <RollPiece>().SetStyle(this.Style);
 	            }
 			}
 		}
@@ -130,14 +130,14 @@ public class Roll : MonoBehaviour {
 		// Pools four pieces, hidden and parked at x = 100. PlacePiece reuses the first inactive
 		// one, so a fifth cut before Reset shows no new piece.
 		for (int i = 0; i < 4; i++) {
-	        GameObject current = UnityEngine.Object.Instantiate(this.rollPiecePrefab);
-	        current.SetActive(false);
-	        current.transform.position = Vector3.right * 100f;
-	        this.pieces.Add(current);
-			game.shakables.Add(current.GetComponent<PerlinShake>());
+	        GameObject piece = Instantiate(this.rollPiecePrefab);
+	        piece.SetActive(false);
+	        piece.transform.position = Vector3.right * 100f;
+	        this.pieces.Add(piece);
+			game.shakables.Add(piece.GetComponent<PerlinShake>());
 		}
         // Replaces the prefab reference with a scene instance parented to this roll.
-        this.slice = UnityEngine.Object.Instantiate(this.slice);
+        this.slice = Instantiate(this.slice);
         this.slice.transform.parent = this.transform;
 		potato.gameObject.SetActive(false);
     }
@@ -160,9 +160,9 @@ public class Roll : MonoBehaviour {
                 this.rollControllers[i].gameObject.SetActive(true);
             }
         }
-        foreach (GameObject current in this.pieces)
+        foreach (GameObject piece in this.pieces)
         {
-            current.GetComponent <RollPiece>().SetStyle(this.Style);
+            piece.GetComponent <RollPiece>().SetStyle(this.Style);
         }
     }
 
@@ -173,10 +173,10 @@ public class Roll : MonoBehaviour {
     {
         this.transform.position = this.originalPos;
         this.fish.fishUI.Hide();
-        foreach (GameObject current in this.pieces)
+        foreach (GameObject piece in this.pieces)
         {
-            current.SetActive(false);
-            current.transform.position = Vector3.right * 100f;
+            piece.SetActive(false);
+            piece.transform.position = Vector3.right * 100f;
         }
         this.carrot.grater.parent = null;
     }
@@ -190,11 +190,11 @@ public class Roll : MonoBehaviour {
             // With y 0, pieceSize 0.3 and length 2 after the decrement, the piece sits at 0.9. Its
             // z moves 0.1 further along -z per segment already cut, so type 3 gives -0.1 on the
             // first cut.
-            float num = this.transform.position.y + this.pieceSize * (float)(this.length + 1);
-            this.PlacePiece(num * Vector3.up - Vector3.forward * 0.1f * (float)(this.type - this.length) + Vector3.right * this.transform.position.x);
+            float pieceY = this.transform.position.y + this.pieceSize * (this.length + 1);
+            this.PlacePiece(pieceY * Vector3.up - Vector3.forward * 0.1f * (this.type - this.length) + Vector3.right * this.transform.position.x);
             // The slice line sits 0.6 per remaining segment plus 1.35 above the roll: length 2 at
             // y 0 gives 2.55.
-            float _y_diff = 0.6f * (float)this.length + this.transform.position.y + 1.35f;
+            float _y_diff = 0.6f * this.length + this.transform.position.y + 1.35f;
             this.SliceAndParticles(_y_diff);
             this.rollControllers[this.Style].ShowRoll(this.Length + 1);
             // Cutting the last segment starts the wait for the win.
@@ -221,17 +221,17 @@ public class Roll : MonoBehaviour {
         currentParticles.Play();
         // DisableSlice restores scale one after the 0.1 s stretch, so the next slice starts from
         // scale one.
-        LeanTween.scale(this.slice, this.sliceScale, 0.1f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(new Action(this.DisableSlice));
+        LeanTween.scale(this.slice, this.sliceScale, 0.1f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(this.DisableSlice);
     }
 
     public void PlacePiece(Vector3 pos)
     {
-        foreach (GameObject current in this.pieces)
+        foreach (GameObject piece in this.pieces)
         {
-            if (!current.activeSelf)
+            if (!piece.activeSelf)
             {
-                current.SetActive(true);
-                current.transform.position = pos;
+                piece.SetActive(true);
+                piece.transform.position = pos;
                 break;
             }
         }
@@ -239,36 +239,36 @@ public class Roll : MonoBehaviour {
 
     private void DisableSlice()
     {
-        this.slice.transform.localScale = UnityEngine.Vector3.one;
+        this.slice.transform.localScale = Vector3.one;
         this.slice.SetActive(false);
     }
 
     public void GoDown()
     {
         // Reset runs when the roll's tween ends and also parks the pieces moving down with it.
-        LeanTween.moveY(this.gameObject, -10.7f, 0.2f).setEase(LeanTweenType.easeOutCubic).setOnComplete(new Action(this.Reset));
-        foreach (GameObject current in this.pieces)
+        LeanTween.moveY(this.gameObject, -10.7f, 0.2f).setEase(LeanTweenType.easeOutCubic).setOnComplete(this.Reset);
+        foreach (GameObject piece in this.pieces)
         {
 			
-			LeanTween.moveY(current, -10.7f, 0.2f).setEase(LeanTweenType.easeOutCubic);
+			LeanTween.moveY(piece, -10.7f, 0.2f).setEase(LeanTweenType.easeOutCubic);
 		}
     }
 
     public void GoRight() {
-        LeanTween.moveX(this.gameObject, 8f, 0.2f).setEase(LeanTweenType.easeOutCubic).setOnComplete(new Action(this.Reset));
+        LeanTween.moveX(this.gameObject, 8f, 0.2f).setEase(LeanTweenType.easeOutCubic).setOnComplete(this.Reset);
 	}
 
     public void GoLeft() {
-        LeanTween.moveX(this.gameObject, -8f, 0.2f).setEase(LeanTweenType.easeOutCubic).setOnComplete(new Action(this.Reset));
+        LeanTween.moveX(this.gameObject, -8f, 0.2f).setEase(LeanTweenType.easeOutCubic).setOnComplete(this.Reset);
     }
 
     public void WrongSlice() {
         // A wrong slice sits at fixed y -0.7 with a random 20 to 320 degree tilt and plays no
         // particles.
-        slice.transform.position = - 0.7f * UnityEngine.Vector3.up;
-        slice.transform.eulerAngles = UnityEngine.Random.Range(20f, 320f) * UnityEngine.Vector3.forward;
+        slice.transform.position = - 0.7f * Vector3.up;
+        slice.transform.eulerAngles = UnityEngine.Random.Range(20f, 320f) * Vector3.forward;
         this.slice.SetActive(true);
-        LeanTween.scale(this.slice, this.sliceScale, 0.1f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(new Action(this.DisableSlice));
+        LeanTween.scale(this.slice, this.sliceScale, 0.1f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(this.DisableSlice);
     }
 
 }

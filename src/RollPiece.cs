@@ -19,6 +19,6 @@ public class RollPiece : MonoBehaviour {
     /// </summary>
     public void SetStyle(int i)
     {
-        base.GetComponent <SpriteRenderer>().sprite = this.sprites [i];
+        GetComponent<SpriteRenderer>().sprite = sprites[i];
     }
 }
