@@ -36,7 +36,7 @@ public class Billing : MonoBehaviour {
 			// IAP service was initialized, do purchase.
             IAPManager.Purchase("Remove Ads");
 		} else {
-			MobileNativeAlert _alert = MobileNativeUI.Alert("In-App purchase is unavailable", "Service is not initialized");
+			MobileNativeUI.Alert("In-App purchase is unavailable", "Service is not initialized");
             // Make sure IAP service is initialized before doing anything else.
             IAPManager.InitializePurchasing();
         }
@@ -45,14 +45,14 @@ public class Billing : MonoBehaviour {
 	/// <summary>
 	/// Every completed purchase removes ads, whatever product it reports.
 	/// </summary>
-	private void PurchaseCompletedHandler(IAPProduct probuct) {
+	private void PurchaseCompletedHandler(IAPProduct product) {
         FindObjectOfType<HeyzapController>().RemoveAds();
         Debug.Log("In-app is purchased");
     }
 
-	private void PurchaseFailedHandler(IAPProduct probuct)
+	private void PurchaseFailedHandler(IAPProduct product)
 	{
-		MobileNativeAlert _alert = MobileNativeUI.Alert("Remove Ads purchase", "Purchase failed");
+		MobileNativeUI.Alert("Remove Ads purchase", "Purchase failed");
     }
     #endregion
     #region Restore
@@ -61,7 +61,7 @@ public class Billing : MonoBehaviour {
         if (IAPManager.IsInitialized()) {
             IAPManager.RestorePurchases();
         } else {
-            MobileNativeAlert _alert = MobileNativeUI.Alert("Restore purchase is unavailable", "Service is not initialized");
+            MobileNativeUI.Alert("Restore purchase is unavailable", "Service is not initialized");
             // Make sure IAP service is initialized before doing anything else.
             IAPManager.InitializePurchasing();
         }
@@ -84,10 +84,10 @@ public class Billing : MonoBehaviour {
 	// The failure callback for "Restore Purchases" operation.
 	private void RestoreFailedHandler()
 	{
-        MobileNativeAlert _alert = MobileNativeUI.Alert("Remove Ads restore", "Restore failed");
+        MobileNativeUI.Alert("Remove Ads restore", "Restore failed");
     }
 	#endregion
-	#region Recipt validation
+	#region Receipt validation
 #pragma warning disable 0219
 	// Read the verified receipt of an Apple in-app purchase.
 	private void ReadAppleInAppPurchaseReceipt()

@@ -49,7 +49,7 @@ public class Carrot : MonoBehaviour {
 
     private bool wasEffect;
 
-    private bool isFistCut;
+    private bool isFirstCut;
 
     void Start() {
         game = FindObjectOfType<Game>();
@@ -95,7 +95,7 @@ public class Carrot : MonoBehaviour {
             // moving the mask 0.3 and the image 0.15.
             y_next = Input.mousePosition.y/300;
             prevUp = isUp;
-            isUp = y_next >= y_prev ? true : false;
+            isUp = y_next >= y_prev;
 
             bool excessUpside = carrotMaskTransform.position.y > y_top.position.y;
             bool excessDownside = carrotMaskTransform.position.y < y_bottom.position.y;
@@ -161,8 +161,8 @@ public class Carrot : MonoBehaviour {
     /// pooled peels and plays the chop sound.
     /// </summary>
     private void Cut() {
-        if (isFistCut) {
-            isFistCut = false;
+        if (isFirstCut) {
+            isFirstCut = false;
         }
         // Toggling inactive then active restarts the particle object even if it was still playing
         // from the previous cut.
@@ -203,7 +203,7 @@ public class Carrot : MonoBehaviour {
     /// carrotImageTransform must follow the chosen food because Cut and CheckTouch use them.
     /// </summary>
     public void Reset() {
-        isFistCut = true;
+        isFirstCut = true;
         carrotImageTransform.localPosition = Vector3.zero;
         carrotMaskTransform.localPosition = Vector3.zero;
         isCarrotFinished = false;

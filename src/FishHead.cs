@@ -104,7 +104,7 @@ public class FishHead : MonoBehaviour
         {
             elapsed += Time.deltaTime;
 
-            float percentComplete = elapsed / (duration);
+            float percentComplete = elapsed / duration;
             // The damper stays at 1 until the halfway point, then drops linearly. For example, at
             // 75% it is 0.5.
             float damper = 1.0f - Mathf.Clamp(2.0f * percentComplete - 1.0f, 0.0f, 1.0f);

@@ -36,7 +36,7 @@ public class HeyzapController : MonoBehaviour {
 
         // The saved flag is read once at start and mirrored into the static field used by the ad
         // calls.
-        isNoAds = SaveLoad.savedGame.isNoAds == 1 ? true : false;
+        isNoAds = SaveLoad.savedGame.isNoAds == 1;
 
         if (isNoAds) {
             HideAdsButtons();

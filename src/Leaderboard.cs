@@ -12,7 +12,7 @@ public class Leaderboard : MonoBehaviour {
             GameServiceManager.ShowLeaderboardUI();
         } else {
             GameServiceManager.Init();
-            MobileNativeAlert _alert = MobileNativeUI.Alert("Leaderboard is unavailable", "Player is not signed in");
+            MobileNativeUI.Alert("Leaderboard is unavailable", "Player is not signed in");
         }
     }
 

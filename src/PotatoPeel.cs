@@ -93,7 +93,7 @@ public class PotatoPeel : MonoBehaviour {
             float x = Util.Noise.GetNoise(alpha, 0, 0) * 2.0f - 1.0f;
             float y = Util.Noise.GetNoise(0, alpha, 0) * 2.0f - 1.0f;
 
-            x *= magnitude * damper * 1;
+            x *= magnitude * damper;
             // The horizontal offset always points away from the origin, so a peel only moves
             // outward on x.
             if (originalPos.x > 0)

@@ -31,7 +31,7 @@ public class ShopItem : MonoBehaviour {
 
 		this.pricePanel = item.transform.Find("Holder/board/Price").gameObject;
 		// The label always shows 100, the same amount Press requires before opening the gacha.
-		this.pricePanel.transform.Find("Text").GetComponent<Text>().text = (100).ToString() + "";
+		this.pricePanel.transform.Find("Text").GetComponent<Text>().text = "100";
 
 		// The social icons are looked up only if status already says so at Awake. Otherwise they
 		// stay null and Draw skips them.
