@@ -289,7 +289,7 @@ public class Game : MonoBehaviour {
         });
         if (roll.Type == 7) {
             roll.fish.fishUI.transform.position =
-                new Vector3(board.transform.position.x + 0.9f, roll.transform.position.y, roll.transform.position.z + 0);
+                new Vector3(board.transform.position.x + 0.9f, roll.transform.position.y, roll.transform.position.z);
             LeanTween.moveY(roll.fish.fishUI.gameObject, rollY, 0.5f).setEase(LeanTweenType.easeOutBounce).setDelay(0.2f)
                 .setOnComplete(() => {
                     roll.fish.fishUI.GetComponent<FishUI>().Play();
