@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using System;
 
 /// <summary>
 /// Holds one food item on the board plus a pool of cut pieces. Setting Type chooses which model is
